@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IceTrail : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Portal : MonoBehaviour {
+
+	public Portal conectedPortal;
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
