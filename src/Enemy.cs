@@ -618,6 +618,16 @@ public class Enemy : MonoBehaviour
         ice_bloodDeadParticleSystem.Play();
       }
     }
+
+    pushEnemyVelocity -= pushEnemyAcceleration * Time.deltaTime;
+    if (pushEnemyVelocity > 0)
+    {
+      rigidbody.MovePosition(rigidbody.position + pushMovimentDirection.normalized * pushEnemyVelocity * Time.deltaTime);
+    }
+    else
+    {
+      endPushEnemy();
+    }
   }
 
   protected void pushEnemy(Vector3 pushDirection)
@@ -627,6 +637,7 @@ public class Enemy : MonoBehaviour
 
     currentAction = EnemyAction.DeadPush;
     pushMovimentDirection = pushDirection;
+    rigidbody.velocity = Vector3.zero;
   }
 
   protected void endPushEnemy()

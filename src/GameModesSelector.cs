@@ -271,7 +271,7 @@ public class GameModesSelector : MonoBehaviour
                             selectedMode = (GameMode)selectedIndex;
 							UIManager.mode = selectedMode;
                             SoundManager.Instance.playMenuButtonA();
-							if ((int)selectedMode == (int)GameMode.SinglePlayer) {
+							if ((int)selectedMode == (int)GameMode.Singleplayer) {
 								MenuManager.Instance.NavigateSinglePlayerSelection();
 							} else {
 								isOptionsActive = true;

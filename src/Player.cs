@@ -117,6 +117,7 @@ public class Player : MonoBehaviour
 	*/
 	public PowerUpType currentPowerUpType = PowerUpType.None;			// Current Power Up
 	private float powerUpDisableTimer;		// Timer to diactivate the power up
+	private PowerUpType nextPowerUpType = PowerUpType.None;		// Power up won while the spike is out, taken with the spike
 	
 	/**
 	** Property to check if the player is reversing the input or not, if yes, we need to invert the movement
@@ -378,7 +379,7 @@ public class Player : MonoBehaviour
 			mirrorSpikeDown.SetActive(false);
 		}
 		
-		if (UIManager.mode == GameMode.Stage) 
+		if (UIManager.mode == GameMode.Singleplayer) 
 		{
 			if (!isDead && Time.timeScale > 0 && stunTimer > 0) 
 				SoundManager.Instance.playPlayerStunned();
@@ -888,6 +889,17 @@ public class Player : MonoBehaviour
 	*/
 	public void activatePowerUp(PowerUpType type)
 	{
+		// The spike that is out ends a Longshot when it stops, so the power up waits for the pickup
+		if (weapon.gameObject.activeInHierarchy)
+		{
+			nextPowerUpType = type;
+			return;
+		}
+		currentPowerUpType = type;
+		powerupPlaceholder.SetActive(isPowerUpActive);
+		if (type == PowerUpType.MultiShot)
+			weapon.powerUpMultiShotCharges = 3;
+		Debug.Log ("Power Up Activated");
 	}
 	
 	public void deactivatePowerUp()
@@ -925,7 +937,7 @@ public class Player : MonoBehaviour
 			{
 				if (!weapon.gameObject.activeInHierarchy)
 				{
-					isHoldingWeapon = currentPowerUpType == PowerUpType.MultiShoot && weapon.powerUpMultiShotCharges > 0;
+					isHoldingWeapon = currentPowerUpType == PowerUpType.MultiShot && weapon.powerUpMultiShotCharges > 0;
 					shootDirection = movementDirection;
 					weapon.shootWeapon(shootDirection);
 				}			
@@ -1003,6 +1015,11 @@ public class Player : MonoBehaviour
 			SoundManager.Instance.playSpikePickup();
 			ParticleManager.Instance.playPickUpSpike(type, pickupSpike.position);
 			isHoldingWeapon = true;
+			if (nextPowerUpType != PowerUpType.None)
+			{
+				activatePowerUp(nextPowerUpType);
+				nextPowerUpType = PowerUpType.None;
+			}
 		}
 	}
 	
@@ -1021,11 +1038,12 @@ public class Player : MonoBehaviour
 		stunned.SetActive (false);
 		stunTimer = 0f;
 		deactivatePowerUp();
+		nextPowerUpType = PowerUpType.None;
 		showDeadSprite();
 		elapsedTimeDead = -1;
 		if (UIManager.mode == GameMode.Arena)
 			elapsedTimeDead = respawTime;
-		if (UIManager.mode == GameMode.Stage)
+		if (UIManager.mode == GameMode.Singleplayer)
 		{
 			EnemyManager.Instance.endGame(this);
 			SoundManager.Instance.playPlayerDeathSingleplayer();

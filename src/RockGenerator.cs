@@ -32,7 +32,7 @@ public class RockGenerator : MonoBehaviour {
 
 	void Start () {
 
-		if (UIManager.mode == GameMode.Survival) {
+		if (UIManager.mode == GameMode.Singleplayer) {
 			minNumberRockCount = 4;
 			maxNumberRockCount = 7;
 			minDelayRocks = 45f;

@@ -247,7 +247,7 @@ public class Weapon : MonoBehaviour
 												{
 													deathType = DeathType.Stunned;
 												}
-												else if (player.type >= PlayerType.SHINKEN_BOT)
+												else if (player.isBot)
 												{
 													deathType = DeathType.SpikeBot;
 												}
@@ -274,7 +274,7 @@ public class Weapon : MonoBehaviour
 													total3xCombo += 1;
 													comboParticleSystem.Play();
 													//ready the spotlight for next round
-													if (UIManager.mode != GameMode.Offline)
+													if (UIManager.mode != GameMode.Singleplayer)
 												 	{
 		                                                SpotlightManager.Instance.play(player);
 		                                               }
@@ -770,7 +770,7 @@ public class Weapon : MonoBehaviour
 				SoundManager.Instance.playPlayerKillerAscending(weaponKills);
 			}
 			
-				if (UIManager.mode == GameMode.Offline) {
+				if (UIManager.mode == GameMode.Singleplayer) {
 					if (player.killStreak == 5 || weaponKills == 3)
 					{
 						player.activatePowerUp(defaultPowerUp);
@@ -778,7 +778,7 @@ public class Weapon : MonoBehaviour
 				}
 			
 			//death blood, push enemy where spike came from
-			if (UIManager.mode == GameMode.Offline)
+			if (UIManager.mode == GameMode.Singleplayer)
 			{
 				switch (enemy.currentType)
 				{

@@ -367,7 +367,7 @@ public class WeaponFrag : MonoBehaviour {
 
     	if( canKill ){
 
-    		if( UIManager.mode == UIManager.Modes.Modo2P ){
+    		if( UIManager.mode == GameMode.Singleplayer ){
     		
     			Vector3 particleSize = new Vector3(1, 1, 1);
 

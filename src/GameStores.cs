@@ -1,0 +1,5 @@
+public enum GameStores
+{
+	Desura = 0,
+	Itchio = 1
+}

@@ -1,0 +1,7 @@
+public enum InputIndex
+{
+	One = 0,
+	Two = 1,
+	Three = 2,
+	Four = 3
+}

@@ -1,0 +1,9 @@
+// Stand-in for NGUI's UIPanel: a group of widgets with its own alpha, which its widgets' finalAlpha includes.
+public class UIPanel : UIRect {
+	float mAlpha = 1f;
+
+	public override float alpha {
+		get { return mAlpha; }
+		set { mAlpha = value; }
+	}
+}

@@ -1,0 +1,82 @@
+// Stand-in for NGUI's UITweener: moves a value from `from` to `to` over `duration` seconds after `delay`,
+// shaped by animationCurve, on unscaled time unless ignoreTimeScale is off.
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour {
+	public enum Style { Once, Loop, PingPong }
+
+	public Style style = Style.Once;
+	public AnimationCurve animationCurve = new AnimationCurve();
+	public bool ignoreTimeScale = true;
+	public float delay = 0f;
+	public float duration = 1f;
+
+	bool started;
+	float startTime;
+	float factor;
+	float direction = 1f;
+
+	protected abstract void apply (float f);
+
+	void Update () {
+		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
+		float time = ignoreTimeScale ? RealTime.time : Time.time;
+		if (!started) {
+			started = true;
+			startTime = time + delay;
+		}
+		if (time < startTime) return;
+
+		factor += direction * (duration > 0f ? 1f / duration : 1000f) * delta;
+		if (style == Style.Loop) {
+			if (factor > 1f) factor -= Mathf.Floor(factor);
+		} else if (style == Style.PingPong) {
+			if (factor > 1f) {
+				factor = 1f - (factor - Mathf.Floor(factor));
+				direction = -1f;
+			} else if (factor < 0f) {
+				factor = -factor;
+				factor -= Mathf.Floor(factor);
+				direction = 1f;
+			}
+		} else if (duration <= 0f || factor >= 1f) {
+			sample(1f);
+			enabled = false;
+			return;
+		}
+		sample(factor);
+	}
+
+	void sample (float f) {
+		apply(animationCurve != null ? animationCurve.Evaluate(f) : f);
+	}
+
+	// Reuses the tween on go or adds one, and restarts it; the caller then sets from and to and calls jumpIfInstant.
+	protected static T begin<T> (GameObject go, float duration) where T : UITweener {
+		T comp = go.GetComponent<T>();
+		if (comp == null) comp = go.AddComponent<T>();
+		comp.started = false;
+		comp.duration = duration;
+		comp.factor = 0f;
+		comp.direction = 1f;
+		comp.style = Style.Once;
+		comp.animationCurve = new AnimationCurve();
+		comp.enabled = true;
+		return comp;
+	}
+
+	protected void jumpIfInstant () {
+		if (duration <= 0f) {
+			sample(1f);
+			enabled = false;
+		}
+	}
+
+	protected static float lerp (float a, float b, float f) {
+		return a * (1f - f) + b * f;
+	}
+
+	protected static Vector3 lerp (Vector3 a, Vector3 b, float f) {
+		return new Vector3(lerp(a.x, b.x, f), lerp(a.y, b.y, f), lerp(a.z, b.z, f));
+	}
+}
