@@ -247,11 +247,14 @@ namespace UnityEngine {
 			}
 			coroutines.RemoveAll(c => c.done);
 		}
+		/// A request (WWW) is waited for in real time at the frame that asks, so its answer comes in
+		/// one frame of game time however fast frames run.
 		static bool isDone (object w) {
 			PropertyInfo p = w.GetType().GetProperty("isDone");
-			if (p != null) return (bool)p.GetValue(w);
-			FieldInfo f = w.GetType().GetField("isDone");
-			return f == null || (bool)f.GetValue(w);
+			if (p == null) return true;
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+			while (!(bool)p.GetValue(w) && clock.ElapsedMilliseconds < 10000) System.Threading.Thread.Sleep(1);
+			return (bool)p.GetValue(w);
 		}
 
 		internal static void invoke (MonoBehaviour owner, string name, float delay) {
