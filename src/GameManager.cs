@@ -99,7 +99,6 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if (alive <= 1) {
-				pause();
 				if (winner != null) {
 					winner.victories++;
 					crowns[(int)winner.input.index].popCrown(winner.victories - 1, 0.3f);
@@ -107,6 +106,7 @@ public class GameManager : MonoBehaviour {
 				if (winner != null && winner.victories >= UIManager.lastManCrowns) {
 					endMatch(true);
 				} else {
+					pause();
 					isRoundOver = true;
 					waitTimer = 2f;
 				}

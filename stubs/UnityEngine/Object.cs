@@ -9,7 +9,10 @@ namespace UnityEngine {
 		string _name = "";
 		internal bool destroyed;
 
-		public string name { get { return _name; } set { _name = value; } }
+		public string name {
+			get { Component c = this as Component; return c != null && c.go != null ? c.go.name : _name; }
+			set { Component c = this as Component; if (c != null && c.go != null) c.go.name = value; else _name = value; }
+		}
 
 		public static bool operator == (Object a, Object b) {
 			bool an = (object)a == null || a.destroyed, bn = (object)b == null || b.destroyed;

@@ -11,7 +11,7 @@ public abstract class UITweener : MonoBehaviour {
 	public float delay = 0f;
 	public float duration = 1f;
 
-	bool started;
+	bool mStarted;
 	float startTime;
 	float factor;
 	float direction = 1f;
@@ -21,8 +21,8 @@ public abstract class UITweener : MonoBehaviour {
 	void Update () {
 		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
 		float time = ignoreTimeScale ? RealTime.time : Time.time;
-		if (!started) {
-			started = true;
+		if (!mStarted) {
+			mStarted = true;
 			startTime = time + delay;
 		}
 		if (time < startTime) return;
@@ -55,7 +55,7 @@ public abstract class UITweener : MonoBehaviour {
 	protected static T begin<T> (GameObject go, float duration) where T : UITweener {
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.started = false;
+		comp.mStarted = false;
 		comp.duration = duration;
 		comp.factor = 0f;
 		comp.direction = 1f;
