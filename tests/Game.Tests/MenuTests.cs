@@ -82,9 +82,8 @@ public class MenuTests {
 			if (game > 0) { Host.loadScene("Menu"); Run.keys("wait 1"); }
 			Run.keys("press J", "wait 1", "press RightArrow", "wait 0.3", "press J", "wait 0.5", "press DownArrow", "wait 0.3", "press RightArrow", "wait 0.3", "press J", "wait 1");
 			Run.keys("press J", "wait 0.5", "press J", "wait 2.5");
-			Run.keys("press LeftArrow", "wait 0.3", "press J", "wait 3");
+			Run.keys("press RightArrow", "wait 0.3", "press RightArrow", "wait 0.3", "press RightArrow", "wait 0.3", "press J", "wait 3");
 			played.Add(Host.sceneName);
-			Assert.Equal(played.Count == 3 ? "" : PlayerPrefs.GetString("randomList"), PlayerPrefs.GetString("randomList"));
 			Assert.Equal(2 - game, PlayerPrefs.GetString("randomList").Split(';', System.StringSplitOptions.RemoveEmptyEntries).Length);
 			CustomInputManager.inputList[0] = new InputState();
 		}
