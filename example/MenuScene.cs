@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// The menu scene `Menu`, built in code: cameras, the intro, the four dialogs with their NGUI buttons, the
@@ -52,27 +51,16 @@ public static class MenuScene {
 		Art.fill(m, 2);
 	}
 
-	/// SoundManager, ParticleManager and FadeManager prefabs, with the effect prefabs ParticleManager spawns.
-	/// Like prefab assets they outlive scene loads: they sit under one inactive holder kept across loads.
+	/// SoundManager, ParticleManager and FadeManager prefabs. Like prefab assets they outlive scene loads:
+	/// they sit under one inactive holder kept across loads.
 	static void managerPrefabs (MenuManager m) {
 		if (prefabs == null) {
 			prefabs = new GameObject("Prefabs");
 			prefabs.SetActive(false);
 			Object.DontDestroyOnLoad(prefabs);
-			Art.fill(add<SoundManager>(prefabs.transform, "SoundManager"), 3);
-			Art.fill(add<FadeManager>(prefabs.transform, "FadeManager"));
-			ParticleManager particles = add<ParticleManager>(prefabs.transform, "ParticleManager");
-			Transform effects = child(prefabs.transform, "Effects", true).transform;
-			foreach (FieldInfo f in typeof(ParticleManager).GetFields(BindingFlags.Public | BindingFlags.Instance)) {
-				if (f.FieldType == typeof(GameObject)) f.SetValue(particles, child(effects, f.Name, true));
-				if (f.FieldType != typeof(GameObject[])) continue;
-				GameObject[] list = new GameObject[colours.Length];
-				for (int i = 0; i < list.Length; i++) {
-					list[i] = child(effects, f.Name + colours[i], true);
-					if (f.Name == "trails") { list[i].AddComponent<TrailRenderer>(); list[i].AddComponent<TrailController>(); }
-				}
-				f.SetValue(particles, list);
-			}
+			Managers.soundManagerPrefab(prefabs.transform);
+			Managers.fadeManagerPrefab(prefabs.transform);
+			Managers.particleManagerPrefab(prefabs.transform);
 		}
 		m.audioManagerPrefab = prefabs.transform.Find("SoundManager").gameObject;
 		m.fadeManagerPrefab = prefabs.transform.Find("FadeManager").gameObject;

@@ -80,7 +80,7 @@ namespace UnityEngine {
 			List<FieldInfo> list = new List<FieldInfo>();
 			for (Type k = t; k != null && k != typeof(Component) && k != typeof(object); k = k.BaseType) {
 				foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
 					if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) list.Add(f);
 				}
 			}

@@ -46,5 +46,26 @@ public static class Run {
 		foreach (string line in lines) Program.command(line);
 	}
 
+	/// A fresh game in the named level, as the menu leaves it: mode, theme and the players' porcupines
+	/// (slot One on the keyboard), with the tutorial dismissed by accept.
+	public static void level (string scene, GameMode mode, params PorcupineType[] types) {
+		fresh();
+		UIManager.mode = mode;
+		UIManager.theme = scene.StartsWith("Ice") ? GameTheme.Ice : scene.StartsWith("Cavern") ? GameTheme.Cavern : GameTheme.Forest;
+		PorcupineType[] slots = { PorcupineType.None, PorcupineType.None, PorcupineType.None, PorcupineType.None };
+		types.CopyTo(slots, 0);
+		UIManager.playerOneType = slots[0];
+		UIManager.playerTwoType = slots[1];
+		UIManager.playerThreeType = slots[2];
+		UIManager.playerFourType = slots[3];
+		CustomInputManager.inputList[0].isSet = true;
+		CustomInputManager.inputList[0].isKeyboard = true;
+		TutorialUI.runTutorial = true;
+		Host.loadScene(scene);
+		keys("wait 2", "press J", "wait 1");
+	}
+
+	public static Player player (int slot) { return PlayerCollection.Instance.players[slot]; }
+
 	public static string screen () { return Show.screen(); }
 }
