@@ -871,7 +871,7 @@ public class MenuManager : MonoBehaviour {
 		pressStart.gameObject.SetActive(true);
 		updateLabel.gameObject.SetActive(false);
 		checkingForUpdates = false;
-		lockInput = false;
+		lockInput = feedbackUI.activeInHierarchy;
 	}
 	
 	private static bool isWebAddress(string address) {
