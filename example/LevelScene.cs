@@ -81,8 +81,8 @@ public static class LevelScene {
 		Portal b = portal("PortalB", new Vector3(11.5f, 0, 7.5f), -90);
 		a.conectedPortal = b;
 		b.conectedPortal = a;
-		a.transform.GetChild(0).GetComponent<Portal>().conectedPortal = b;
-		b.transform.GetChild(0).GetComponent<Portal>().conectedPortal = a;
+		a.transform.GetChild(0).GetComponent<Portal>().conectedPortal = b.transform.GetChild(0).GetComponent<Portal>();
+		b.transform.GetChild(0).GetComponent<Portal>().conectedPortal = a.transform.GetChild(0).GetComponent<Portal>();
 		GameObject whale = new GameObject("Whale");
 		whale.transform.position = new Vector3(0, -5, -30);
 		whale.AddComponent<Whale>();
@@ -227,12 +227,15 @@ public static class LevelScene {
 		};
 	}
 
-	/// A portal: a trigger tagged Portal (spikes) and a smaller child trigger tagged PortalPlayer (players).
+	/// A portal: a trigger tagged Portal (spikes) and a smaller child trigger tagged PortalPlayer (players). Spikes keep
+	/// their heading relative to the pair's rotations (Weapon), so the spike triggers share one rotation; players come
+	/// out along their exit's forward (Player), so each player trigger faces into the arena by yaw.
 	static Portal portal (string name, Vector3 position, float yaw) {
 		GameObject go = collider(new GameObject(name), "Portal", null, 0.5f, true);
 		go.transform.position = position;
-		go.transform.rotation = Quaternion.Euler(0, yaw, 0);
-		collider(Art.child(go.transform, "PlayerTrigger"), "PortalPlayer", null, 0.4f, true).AddComponent<Portal>();
+		GameObject trigger = collider(Art.child(go.transform, "PlayerTrigger"), "PortalPlayer", null, 0.4f, true);
+		trigger.transform.rotation = Quaternion.Euler(0, yaw, 0);
+		trigger.AddComponent<Portal>();
 		return go.AddComponent<Portal>();
 	}
 
