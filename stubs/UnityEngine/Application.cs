@@ -3,7 +3,6 @@
 namespace UnityEngine {
 	public static class Application {
 		public static int targetFrameRate;
-		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get { return Host.sceneName; } }
 		public static void LoadLevel (string name) { Host.pendingLevel = name; }
 		public static void OpenURL (string url) { Host.openedUrls.Add(url); Host.print("OpenURL: " + url); }
@@ -12,13 +11,9 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log (object message) { Host.print(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning (object message) { Log(message); }
-		public static void LogError (object message) { Log(message); }
 	}
 
 	public static class Screen {
 		public static bool showCursor = true;
-		public static int width = 1920;
-		public static int height = 1080;
 	}
 }

@@ -25,8 +25,6 @@ namespace UnityEngine {
 		public float radius = 0.5f;
 	}
 
-	public class CapsuleCollider : SphereCollider { }
-
 	public class BoxCollider : Collider {
 		public Vector3 size = Vector3.one;
 	}
@@ -37,17 +35,12 @@ namespace UnityEngine {
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public float mass = 1f;
 		public bool isKinematic;
-		public bool useGravity = true;
-		public bool freezeRotation;
 		internal bool hasTarget;
 		internal Vector3 target;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void AddForce (Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce (Vector3 force, ForceMode mode) {
 			float dt = Time.fixedDeltaTime;
 			switch (mode) {
@@ -58,8 +51,6 @@ namespace UnityEngine {
 			}
 		}
 		public void MovePosition (Vector3 position) { hasTarget = true; target = position; }
-		public void Sleep () { velocity = Vector3.zero; }
-		public void WakeUp () { }
 	}
 
 	public struct LayerMask {
@@ -86,7 +77,6 @@ namespace UnityEngine {
 	public struct Ray {
 		public Vector3 origin, direction;
 		public Ray (Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint (float d) { return origin + direction * d; }
 	}
 
 	public struct RaycastHit {
@@ -106,9 +96,6 @@ namespace UnityEngine {
 	public class Collision {
 		public Collider collider;
 		public ContactPoint[] contacts;
-		public Vector3 relativeVelocity;
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 }

@@ -10,9 +10,6 @@ namespace UnityEngine {
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Rigidbody rigidbody { get { return go.GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return go.GetComponent<Collider>(); } }
-		public Camera camera { get { return go.GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return go.GetComponent<ParticleSystem>(); } }
-		public AudioSource audio { get { return go.GetComponent<AudioSource>(); } }
 
 		public bool CompareTag (string t) { return go.tag == t; }
 		public Component GetComponent (Type type) { return go.GetComponent(type); }
@@ -47,10 +44,6 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine (IEnumerator routine) { return Host.startCoroutine(this, routine); }
 		public void StopAllCoroutines () { Host.stopCoroutines(this); }
 		public void Invoke (string methodName, float time) { Host.invoke(this, methodName, time); }
-		public bool IsInvoking (string methodName) { return Host.isInvoking(this, methodName); }
-		public void CancelInvoke () { Host.cancelInvoke(this, null); }
-		public void CancelInvoke (string methodName) { Host.cancelInvoke(this, methodName); }
-		public static void print (object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -66,5 +59,4 @@ namespace UnityEngine {
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

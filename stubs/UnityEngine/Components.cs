@@ -3,7 +3,6 @@
 namespace UnityEngine {
 	public class Camera : Behaviour {
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public static Camera main {
 			get {
 				foreach (GameObject go in Host.objects)
@@ -18,29 +17,22 @@ namespace UnityEngine {
 
 	public class AudioListener : Behaviour {
 		public static bool pause;
-		public static float volume = 1f;
 	}
 
 	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
-		public bool loop;
 		public bool ignoreListenerPause;
 		public bool ignoreListenerVolume;
 		bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play () { playing = true; }
 		public void Stop () { playing = false; }
-		public void Pause () { playing = false; }
-		public void PlayOneShot (AudioClip c) { }
 	}
 
 	public class ParticleSystem : Component {
 		public bool enableEmission = true;
-		public bool loop;
 		bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play () { playing = true; }
@@ -52,7 +44,6 @@ namespace UnityEngine {
 		public System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object>();
 		public void SetBool (string name, bool value) { parameters[name] = value; }
 		public void SetTrigger (string name) { parameters[name] = true; }
-		public void SetFloat (string name, float value) { parameters[name] = value; }
 	}
 
 	public class Renderer : Component {

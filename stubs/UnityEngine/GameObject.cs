@@ -18,9 +18,6 @@ namespace UnityEngine {
 			attach(_transform);
 			Host.register(this);
 		}
-		public GameObject (string name, params Type[] types) : this(name) {
-			foreach (Type t in types) AddComponent(t);
-		}
 
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
@@ -31,7 +28,6 @@ namespace UnityEngine {
 				return !destroyed;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		internal void attach (Component c) {
 			c.go = this;
@@ -64,10 +60,6 @@ namespace UnityEngine {
 			return null;
 		}
 		public T GetComponent<T> () { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent (string type) {
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T> () {
 			List<T> list = new List<T>();
 			foreach (Component c in components) if (!c.destroyed && c is T) list.Add((T)(object)c);
@@ -107,14 +99,6 @@ namespace UnityEngine {
 				Host.error("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public static GameObject Find (string name) {
-			foreach (GameObject go in Host.objects) if (!go.destroyed && go.activeInHierarchy && go.name == name) return go;
-			return null;
-		}
-		public static GameObject FindWithTag (string tag) {
-			foreach (GameObject go in Host.objects) if (!go.destroyed && go.activeInHierarchy && go.tag == tag) return go;
-			return null;
-		}
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

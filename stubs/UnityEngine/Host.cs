@@ -261,14 +261,6 @@ namespace UnityEngine {
 			invokes.Add(new KeyValuePair<MonoBehaviour, string>(owner, name));
 			invokeTimes.Add(Time.time + delay);
 		}
-		internal static bool isInvoking (MonoBehaviour owner, string name) {
-			foreach (KeyValuePair<MonoBehaviour, string> i in invokes) if (ReferenceEquals(i.Key, owner) && (name == null || i.Value == name)) return true;
-			return false;
-		}
-		internal static void cancelInvoke (MonoBehaviour owner, string name) {
-			for (int i = invokes.Count - 1; i >= 0; i--)
-				if (ReferenceEquals(invokes[i].Key, owner) && (name == null || invokes[i].Value == name)) { invokes.RemoveAt(i); invokeTimes.RemoveAt(i); }
-		}
 		static void runInvokes () {
 			for (int i = 0; i < invokes.Count; i++) {
 				if (invokeTimes[i] > Time.time) continue;

@@ -22,12 +22,10 @@ namespace UnityEngine {
 		}
 		public static bool GetKeyDown (KeyCode key) { return at(downFrame, key); }
 		public static bool GetKeyUp (KeyCode key) { return at(upFrame, key); }
-		public static bool anyKeyDown { get { foreach (KeyCode k in downFrame.Keys) if (at(downFrame, k)) return true; return false; } }
 		public static float GetAxisRaw (string axisName) {
 			float v;
 			return axes.TryGetValue(axisName, out v) ? v : 0f;
 		}
-		public static float GetAxis (string axisName) { return GetAxisRaw(axisName); }
 	}
 
 	public enum KeyCode {

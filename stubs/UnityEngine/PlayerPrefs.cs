@@ -38,15 +38,10 @@ namespace UnityEngine {
 		static void set (string key, string kind, string value) { store[key] = kind + "\t" + value; Save(); }
 
 		public static bool HasKey (string key) { return store.ContainsKey(key); }
-		public static int GetInt (string key) { return GetInt(key, 0); }
-		public static int GetInt (string key, int defaultValue) { string v = get(key, "int"); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-		public static float GetFloat (string key) { string v = get(key, "float"); return v == null ? 0f : float.Parse(v, CultureInfo.InvariantCulture); }
+		public static int GetInt (string key) { string v = get(key, "int"); return v == null ? 0 : int.Parse(v, CultureInfo.InvariantCulture); }
 		public static string GetString (string key) { string v = get(key, "string"); return v ?? ""; }
 		public static void SetInt (string key, int value) { set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat (string key, float value) { set(key, "float", value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetString (string key, string value) { set(key, "string", (value ?? "").Replace("\t", " ").Replace("\n", " ")); }
-		public static void DeleteKey (string key) { store.Remove(key); Save(); }
-		public static void DeleteAll () { store.Clear(); Save(); }
 		public static void Save () {
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, string> kv in store) lines.Add(kv.Key + "\t" + kv.Value);

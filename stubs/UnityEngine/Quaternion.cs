@@ -15,6 +15,7 @@ namespace UnityEngine {
 		public static Quaternion Euler (float x, float y, float z) {
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
+
 		public static Quaternion Euler (Vector3 e) { return Euler(e.x, e.y, e.z); }
 
 		public Vector3 eulerAngles {
@@ -46,14 +47,6 @@ namespace UnityEngine {
 			return Euler(pitch, yaw, 0);
 		}
 		public static Quaternion Inverse (Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) {
-			t = Mathf.Clamp01(t);
-			float d = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-			if (d < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-			Quaternion r = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-			float m = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
-			return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
-		}
 
 		public static Quaternion operator * (Quaternion a, Quaternion b) {
 			return new Quaternion(

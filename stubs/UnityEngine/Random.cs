@@ -3,8 +3,6 @@ namespace UnityEngine {
 	public static class Random {
 		static System.Random rng = new System.Random(0);
 		public static int seed { set { rng = new System.Random(value); } }
-		public static void InitState (int s) { seed = s; }
-		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float Range (float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static int Range (int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static Vector3 insideUnitSphere {

@@ -9,7 +9,6 @@ namespace UnityEngine {
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static int frameCount;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 
 		internal static void reset () {
 			deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;

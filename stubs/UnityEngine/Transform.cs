@@ -45,22 +45,14 @@ namespace UnityEngine {
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward {
 			get { return rotation * Vector3.forward; }
 			set { if (value.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(value); }
 		}
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 lossyScale { get { return localScale; } }
 
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public Vector3 TransformPoint (Vector3 p) { return position + rotation * p; }
-		public Vector3 InverseTransformPoint (Vector3 p) { return Quaternion.Inverse(rotation) * (p - position); }
-		public void Translate (Vector3 d) { position += rotation * d; }
-		public void Rotate (Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-		public void LookAt (Vector3 target) { forward = target - position; }
 		public bool IsChildOf (Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 	}
 }

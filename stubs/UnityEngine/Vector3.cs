@@ -5,7 +5,6 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3 (float x, float y) { this.x = x; this.y = y; this.z = 0; }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -27,17 +26,7 @@ namespace UnityEngine {
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 Reflect (Vector3 d, Vector3 n) { return d - 2f * Dot(d, n) * n; }
-		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Project (Vector3 v, Vector3 n) { float d = Dot(n, n); return d < 1e-10f ? zero : n * (Dot(v, n) / d); }
-		public static float Angle (Vector3 a, Vector3 b) {
-			float d = Mathf.Clamp(Dot(a.normalized, b.normalized), -1f, 1f);
-			return (float)Math.Acos(d) * Mathf.Rad2Deg;
-		}
 		public static Vector3 ClampMagnitude (Vector3 v, float max) { return v.sqrMagnitude > max * max ? v.normalized * max : v; }
-		public static Vector3 MoveTowards (Vector3 a, Vector3 b, float d) {
-			Vector3 diff = b - a; float m = diff.magnitude;
-			return m <= d || m == 0 ? b : a + diff / m * d;
-		}
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -59,6 +48,5 @@ namespace UnityEngine {
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : new Vector2(0, 0); } }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
 	}
 }

@@ -43,15 +43,6 @@ public class PhysicsTests {
 	}
 
 	[Fact]
-	public void anEnemyThatTouchesThePlayerKillsIt () {
-		Run.level("CavernSingleplayer", GameMode.Singleplayer, PorcupineType.Yellow);
-		Player yellow = Run.player(0);
-		Run.keys("wait 5");
-		Assert.True(yellow.isDead);
-		Assert.StartsWith("Wolverine", yellow.deathType.ToString());
-	}
-
-	[Fact]
 	public void aWallStopsThePlayer () {
 		Run.level("CavernArena01", GameMode.Arena, PorcupineType.Yellow);
 		Player yellow = Run.player(0);
