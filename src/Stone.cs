@@ -18,7 +18,7 @@ public class Stone : MonoBehaviour {
 
 	void Start () {
 		collider.isTrigger = false;
-		shadow = GetComponentInChildren<tk2dSprite>();
+		shadow = GetComponentsInChildren<tk2dSprite>()[1];
 		sprite = GetComponent<tk2dSprite>();
 
 		chooseStoneSprite();
