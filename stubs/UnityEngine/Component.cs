@@ -27,15 +27,7 @@ namespace UnityEngine {
 
 	public class Behaviour : Component {
 		[SerializeField] internal bool m_Enabled = true;
-		public bool enabled {
-			get { return m_Enabled; }
-			set {
-				if (m_Enabled == value) return;
-				m_Enabled = value;
-				MonoBehaviour mb = this as MonoBehaviour;
-				if (mb != null && mb.awoken && go.activeInHierarchy) Host.send(mb, value ? "OnEnable" : "OnDisable", null, false);
-			}
-		}
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 	}
 
 	public class MonoBehaviour : Behaviour {

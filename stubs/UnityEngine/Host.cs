@@ -145,7 +145,7 @@ namespace UnityEngine {
 			}
 		}
 
-		/// Awake (and OnEnable) for every component of this tree that is active now and not yet awake.
+		/// Awake for every component of this tree that is active now and not yet awake.
 		internal static void awaken (GameObject root) {
 			if (deferAwake > 0 || root.destroyed || !root.activeInHierarchy) return;
 			List<MonoBehaviour> woken = new List<MonoBehaviour>();
@@ -153,7 +153,6 @@ namespace UnityEngine {
 			foreach (MonoBehaviour mb in woken) {
 				if (mb.destroyed) continue;
 				if (!mb.awoken) { mb.awoken = true; send(mb, "Awake", null, false); }
-				if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) send(mb, "OnEnable", null, false);
 			}
 		}
 		static void gather (GameObject go, List<MonoBehaviour> list) {
@@ -161,13 +160,13 @@ namespace UnityEngine {
 			foreach (Component c in go.components) if (c is MonoBehaviour) list.Add((MonoBehaviour)c);
 			foreach (Transform child in go.transform.children.ToArray()) gather(child.gameObject, list);
 		}
+		/// Stops the coroutines of a tree that has just gone inactive, as Unity does.
 		internal static void disableTree (GameObject root) {
 			bool self = root.activeSelfValue;
 			root.activeSelfValue = true;
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			gather(root, list);
 			root.activeSelfValue = self;
-			foreach (MonoBehaviour mb in list) if (mb.awoken && mb.enabled) send(mb, "OnDisable", null, false);
 			foreach (Coroutine c in coroutines) if (list.Contains(c.owner)) c.done = true;
 			coroutines.RemoveAll(c => c.done);
 		}
