@@ -15,12 +15,16 @@ namespace UnityEngine {
 		static Dictionary<long, Collider[]> triggers = new Dictionary<long, Collider[]>();
 		static Dictionary<Collider, int> ids = new Dictionary<Collider, int>();
 
+		static int lastId;
+
 		internal static void reset () { contacts.Clear(); contactPairs.Clear(); triggers.Clear(); ids.Clear(); }
-		internal static void forget (GameObject go) { }
+		internal static void forget (GameObject go) {
+			foreach (Component c in go.components) if (c is Collider) ids.Remove((Collider)c);
+		}
 
 		static int id (Collider c) {
 			int i;
-			if (!ids.TryGetValue(c, out i)) { i = ids.Count + 1; ids[c] = i; }
+			if (!ids.TryGetValue(c, out i)) { i = ++lastId; ids[c] = i; }
 			return i;
 		}
 		static long key (Collider a, Collider b) {
