@@ -1,4 +1,4 @@
-// Stand-ins for UnityEngine's presentation components: audio, particles, animators, trails, renderers
+// Stand-ins for UnityEngine's presentation components: audio, particles, animators, trails
 // and the camera keep their state and do nothing else (nothing is drawn or heard).
 namespace UnityEngine {
 	public class Camera : Behaviour {
@@ -46,12 +46,7 @@ namespace UnityEngine {
 		public void SetTrigger (string name) { parameters[name] = true; }
 	}
 
-	public class Renderer : Component {
-		public bool enabled = true;
-		public Material material = new Material();
-	}
-	public class TrailRenderer : Renderer {
+	public class TrailRenderer : Component {
 		public float time = 1f;
 	}
-	public class MeshRenderer : Renderer { }
 }
