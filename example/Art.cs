@@ -36,7 +36,7 @@ public static class Art {
 
 	static bool isArt (Type t) {
 		return Array.IndexOf(artTypes, t) >= 0 || t == typeof(GameObject) || t == typeof(Transform) || t == typeof(Material)
-			|| t == typeof(Texture2D) || t == typeof(AnimationCurve) || t == typeof(AudioClip);
+			|| t == typeof(Texture2D) || t == typeof(AnimationCurve);
 	}
 
 	/// One blank placeholder of the given type, as a child of parent where it is an object in the scene.
@@ -44,7 +44,6 @@ public static class Art {
 		if (t == typeof(Material)) return new Material { name = name };
 		if (t == typeof(Texture2D)) return new Texture2D { name = name };
 		if (t == typeof(AnimationCurve)) return new AnimationCurve();
-		if (t == typeof(AudioClip)) return new AudioClip { name = name };
 		GameObject go = child(parent, name);
 		if (t == typeof(GameObject)) return go;
 		if (t == typeof(Transform)) return go.transform;

@@ -6,7 +6,6 @@ namespace UnityEngine {
 	public class Collider : Component {
 		[SerializeField] internal bool m_Enabled = true;
 		public bool isTrigger;
-		public Vector3 center;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public Rigidbody attachedRigidbody {
 			get {
@@ -17,7 +16,7 @@ namespace UnityEngine {
 				return null;
 			}
 		}
-		internal Vector3 worldCenter { get { return transform.TransformPoint(center); } }
+		internal Vector3 worldCenter { get { return transform.position; } }
 		internal bool live { get { return m_Enabled && !destroyed && gameObject.activeInHierarchy; } }
 	}
 
@@ -29,27 +28,17 @@ namespace UnityEngine {
 		public Vector3 size = Vector3.one;
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Acceleration }
 
 	public class Rigidbody : Component {
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float drag;
-		public float mass = 1f;
-		public bool isKinematic;
 		internal bool hasTarget;
 		internal Vector3 target;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void AddForce (Vector3 force, ForceMode mode) {
-			float dt = Time.fixedDeltaTime;
-			switch (mode) {
-			case ForceMode.Force: velocity += force / mass * dt; break;
-			case ForceMode.Acceleration: velocity += force * dt; break;
-			case ForceMode.Impulse: velocity += force / mass; break;
-			default: velocity += force; break;
-			}
-		}
+		public void AddForce (Vector3 force, ForceMode mode) { velocity += force * Time.fixedDeltaTime; }
 		public void MovePosition (Vector3 position) { hasTarget = true; target = position; }
 	}
 

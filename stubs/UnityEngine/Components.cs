@@ -19,8 +19,6 @@ namespace UnityEngine {
 		public static bool pause;
 	}
 
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour {
 		public float volume = 1f;
 		public bool ignoreListenerPause;
@@ -41,9 +39,8 @@ namespace UnityEngine {
 	}
 
 	public class Animator : Behaviour {
-		public System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object>();
-		public void SetBool (string name, bool value) { parameters[name] = value; }
-		public void SetTrigger (string name) { parameters[name] = true; }
+		public void SetBool (string name, bool value) { }
+		public void SetTrigger (string name) { }
 	}
 
 	public class TrailRenderer : Component {

@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this("New Game Object") { }
 		public GameObject (string name) {
 			this.name = name;
 			_transform = new Transform();

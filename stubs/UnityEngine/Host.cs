@@ -15,7 +15,7 @@ namespace UnityEngine {
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<KeyValuePair<MonoBehaviour, string>> invokes = new List<KeyValuePair<MonoBehaviour, string>>();
 		static List<float> invokeTimes = new List<float>();
-		static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> destroyQueue = new List<Object>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static Dictionary<KeyCode, int> releaseFrame = new Dictionary<KeyCode, int>();
 		static float fixedAccumulator;
@@ -39,7 +39,6 @@ namespace UnityEngine {
 			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
 			scenes[name] = build;
 		}
-		public static bool hasScene (string name) { return scenes.ContainsKey(name); }
 
 		/// Wipes every object, timer and recorded output (scene registrations stay), for a fresh run.
 		public static void reset () {
@@ -269,13 +268,10 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void destroyLater (Object obj, float delay) {
-			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
-		}
 		static void runDestroys () {
-			List<KeyValuePair<Object, float>> due = destroyQueue.FindAll(d => d.Value <= Time.time);
-			destroyQueue.RemoveAll(d => d.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> d in due) destroyNow(d.Key);
+			List<Object> due = new List<Object>(destroyQueue);
+			destroyQueue.Clear();
+			foreach (Object obj in due) destroyNow(obj);
 		}
 		internal static void destroyNow (Object obj) {
 			if (obj == null) return;

@@ -24,12 +24,6 @@ namespace UnityEngine {
 		public override int GetHashCode () { return base.GetHashCode(); }
 		public override string ToString () { return name + " (" + GetType().Name + ")"; }
 
-		public static Object Instantiate (Object original) {
-			GameObject go = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
-			return Instantiate(original, go.transform.position, go.transform.rotation);
-		}
-		public static T Instantiate<T> (T original) where T : Object { return (T)Instantiate((Object)original); }
-
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
@@ -139,15 +133,7 @@ namespace UnityEngine {
 
 		public static void Destroy (Object obj) {
 			if (obj == null) return;
-			Host.destroyLater(obj, 0f);
-		}
-		public static void Destroy (Object obj, float t) {
-			if (obj == null) return;
-			Host.destroyLater(obj, t);
-		}
-		public static void DestroyImmediate (Object obj) {
-			if (obj == null) return;
-			Host.destroyNow(obj);
+			Host.destroyQueue.Add(obj);
 		}
 
 		public static void DontDestroyOnLoad (Object target) {

@@ -86,7 +86,6 @@ namespace UnityEngine {
 		}
 
 		static void move (Rigidbody body, List<Collider> all, float dt) {
-			if (body.isKinematic) { body.hasTarget = false; return; }
 			Vector3 displacement;
 			if (body.hasTarget) {
 				displacement = body.target - body.position;
@@ -134,7 +133,7 @@ namespace UnityEngine {
 					float p = penetration(a, b, out n);
 					if (a.isTrigger || b.isTrigger) {
 						if (p > 0) nowTriggers[key(a, b)] = new Collider[] { a, b };
-					} else if (p > -skin && ((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) {
+					} else if (p > -skin) {
 						long k = key(a, b);
 						nowPairs[k] = new Collider[] { a, b };
 						nowContacts[k] = new Collision { collider = b, contacts = new ContactPoint[] { new ContactPoint { normal = n, point = a.worldCenter - n * extent(a, n), thisCollider = a, otherCollider = b } } };
@@ -231,10 +230,6 @@ namespace UnityEngine {
 			return hits.Count > 0;
 		}
 
-		public static bool Raycast (Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			RaycastHit h;
-			return Raycast(origin, direction, out h, distance, layerMask);
-		}
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
 			return first(castAll(origin, 0, direction, distance, layerMask), out hitInfo);
 		}

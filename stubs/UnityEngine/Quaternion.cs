@@ -9,7 +9,7 @@ namespace UnityEngine {
 
 		public static Quaternion AngleAxis (float angle, Vector3 axis) {
 			axis = axis.normalized;
-			float h = angle * Mathf.Deg2Rad * 0.5f, s = (float)Math.Sin(h);
+			float h = angle / Mathf.Rad2Deg * 0.5f, s = (float)Math.Sin(h);
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
 		}
 		public static Quaternion Euler (float x, float y, float z) {
@@ -38,8 +38,7 @@ namespace UnityEngine {
 		}
 		static float norm (float a) { a %= 360f; if (a < 0) a += 360f; return a; }
 
-		public static Quaternion LookRotation (Vector3 forward) { return LookRotation(forward, Vector3.up); }
-		public static Quaternion LookRotation (Vector3 forward, Vector3 up) {
+		public static Quaternion LookRotation (Vector3 forward) {
 			forward = forward.normalized;
 			if (forward == Vector3.zero) return identity;
 			float yaw = (float)Math.Atan2(forward.x, forward.z) * Mathf.Rad2Deg;

@@ -28,7 +28,6 @@ namespace UnityEngine {
 			else if (before && !after) Host.disableTree(gameObject);
 		}
 		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children[i]; }
 		public IEnumerator GetEnumerator () { return children.ToArray().GetEnumerator(); }
 		public Transform Find (string name) {
@@ -52,7 +51,5 @@ namespace UnityEngine {
 
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformPoint (Vector3 p) { return position + rotation * p; }
-		public bool IsChildOf (Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 	}
 }

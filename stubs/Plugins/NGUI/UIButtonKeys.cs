@@ -19,7 +19,4 @@ public class UIButtonKeys : MonoBehaviour {
 		UICamera.selectedObject = next;
 		next.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
 	}
-
-	void OnSelect (bool isSelected) {
-	}
 }

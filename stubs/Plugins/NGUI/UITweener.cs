@@ -1,45 +1,30 @@
 // Stand-in for NGUI's UITweener: moves a value from `from` to `to` over `duration` seconds after `delay`,
-// shaped by animationCurve, on unscaled time unless ignoreTimeScale is off.
+// shaped by animationCurve, on unscaled time.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once }
 
 	public Style style = Style.Once;
 	public AnimationCurve animationCurve = new AnimationCurve();
-	public bool ignoreTimeScale = true;
 	public float delay = 0f;
 	public float duration = 1f;
 
 	bool mStarted;
 	float startTime;
 	float factor;
-	float direction = 1f;
 
 	protected abstract void apply (float f);
 
 	void Update () {
-		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? RealTime.time : Time.time;
 		if (!mStarted) {
 			mStarted = true;
-			startTime = time + delay;
+			startTime = RealTime.time + delay;
 		}
-		if (time < startTime) return;
+		if (RealTime.time < startTime) return;
 
-		factor += direction * (duration > 0f ? 1f / duration : 1000f) * delta;
-		if (style == Style.Loop) {
-			if (factor > 1f) factor -= Mathf.Floor(factor);
-		} else if (style == Style.PingPong) {
-			if (factor > 1f) {
-				factor = 1f - (factor - Mathf.Floor(factor));
-				direction = -1f;
-			} else if (factor < 0f) {
-				factor = -factor;
-				factor -= Mathf.Floor(factor);
-				direction = 1f;
-			}
-		} else if (duration <= 0f || factor >= 1f) {
+		factor += (duration > 0f ? 1f / duration : 1000f) * RealTime.deltaTime;
+		if (factor >= 1f) {
 			sample(1f);
 			enabled = false;
 			return;
@@ -58,8 +43,6 @@ public abstract class UITweener : MonoBehaviour {
 		comp.mStarted = false;
 		comp.duration = duration;
 		comp.factor = 0f;
-		comp.direction = 1f;
-		comp.style = Style.Once;
 		comp.animationCurve = new AnimationCurve();
 		comp.enabled = true;
 		return comp;
