@@ -11,7 +11,7 @@ public static class LevelScene {
 	static readonly int obstacleMask = LayerMask.GetMask("Obstacle");
 
 	public static void build (GameTheme theme, GameMode mode, int layout) {
-		ensureManagers();
+		Managers.ensure();
 		Transform prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
 
@@ -90,20 +90,6 @@ public static class LevelScene {
 		Art.fill(new GameObject("Blinking").AddComponent<Blinking>());
 
 		ui(cameraGUI, mode);
-	}
-
-	/// The three managers that the menu creates (DontDestroyOnLoad), made here when a level is loaded without it.
-	public static void ensureManagers () {
-		if (SoundManager.Instance != null && ParticleManager.Instance != null && FadeManager.Instance != null) return;
-		Transform holder = new GameObject("ManagerPrefabs").transform;
-		holder.gameObject.SetActive(false);
-		if (SoundManager.Instance == null) keep(Managers.soundManagerPrefab(holder));
-		if (ParticleManager.Instance == null) keep(Managers.particleManagerPrefab(holder));
-		if (FadeManager.Instance == null) keep(Managers.fadeManagerPrefab(holder));
-	}
-
-	static void keep (GameObject prefab) {
-		Object.DontDestroyOnLoad(Object.Instantiate(prefab, Vector3.zero, Quaternion.identity));
 	}
 
 	/// Tall walls whose inner faces are the bounds Weapon bounces at, and a few obstacles by layout.

@@ -7,7 +7,6 @@ using UnityEngine;
 public static class MenuScene {
 	static readonly string[] colours = { "Yellow", "Red", "Green", "Blue", "Orange", "Pink" };
 	static readonly string[] themes = { "Forest", "Ice", "Cavern", "Random" };
-	static GameObject prefabs;
 
 	public static void build () {
 		GameObject mainCamera = new GameObject("Main Camera");
@@ -22,7 +21,9 @@ public static class MenuScene {
 		MenuManager m = new GameObject("MenuManager").AddComponent<MenuManager>();
 		GameObject target = m.gameObject;
 		m.cameraGUI = cameraGUI;
-		managerPrefabs(m);
+		m.audioManagerPrefab = Managers.prefab("SoundManager");
+		m.fadeManagerPrefab = Managers.prefab("FadeManager");
+		m.particleManagerPrefab = Managers.prefab("ParticleManager");
 
 		m.intro = child(ui, "Intro", false);
 		m.pressStart = label(m.intro.transform, "PressStart", "Press start (A / J)");
@@ -49,22 +50,6 @@ public static class MenuScene {
 		m.themeSelectorSingleplayer = themeSelector(container, true);
 		m.themeSelectorMultiplayer = themeSelector(container, false);
 		Art.fill(m, 2);
-	}
-
-	/// SoundManager, ParticleManager and FadeManager prefabs. Like prefab assets they outlive scene loads:
-	/// they sit under one inactive holder kept across loads.
-	static void managerPrefabs (MenuManager m) {
-		if (prefabs == null) {
-			prefabs = new GameObject("Prefabs");
-			prefabs.SetActive(false);
-			Object.DontDestroyOnLoad(prefabs);
-			Managers.soundManagerPrefab(prefabs.transform);
-			Managers.fadeManagerPrefab(prefabs.transform);
-			Managers.particleManagerPrefab(prefabs.transform);
-		}
-		m.audioManagerPrefab = prefabs.transform.Find("SoundManager").gameObject;
-		m.fadeManagerPrefab = prefabs.transform.Find("FadeManager").gameObject;
-		m.particleManagerPrefab = prefabs.transform.Find("ParticleManager").gameObject;
 	}
 
 	static GameModesSelector gameModes (Transform container) {

@@ -897,8 +897,6 @@ public class Player : MonoBehaviour
 		}
 		currentPowerUpType = type;
 		powerupPlaceholder.SetActive(isPowerUpActive);
-		if (type == PowerUpType.MultiShot)
-			weapon.powerUpMultiShotCharges = 3;
 		Debug.Log ("Power Up Activated");
 	}
 	
