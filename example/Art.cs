@@ -8,8 +8,8 @@ using UnityEngine;
 /// drive. References between the project's own components are set by the scene builders, not here.
 public static class Art {
 	static readonly Type[] artTypes = {
-		typeof(UISprite), typeof(UILabel), typeof(UIPanel), typeof(UIWidget), typeof(tk2dSprite), typeof(tk2dSpriteAnimator),
-		typeof(ParticleSystem), typeof(AudioSource), typeof(Animator), typeof(TrailRenderer), typeof(Camera)
+		typeof(UISprite), typeof(UILabel), typeof(UIPanel), typeof(tk2dSprite), typeof(tk2dSpriteAnimator),
+		typeof(ParticleSystem), typeof(AudioSource), typeof(Animator), typeof(TrailRenderer)
 	};
 
 	/// Fills every empty art field of c; arrays get `count` elements unless `sizes` names another length.
