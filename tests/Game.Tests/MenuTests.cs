@@ -69,6 +69,8 @@ public class MenuTests {
 		Assert.True(CustomInputManager.inputList[1].isSet);
 		Assert.Equal(1, CustomInputManager.inputList[1].padIndex);
 		Assert.Contains("label P2SelectA", Run.screen());
+		Run.keys("axis Joy1X 1", "wait 0.1", "axis Joy1X 0", "wait 0.5");
+		Assert.Contains("label P2Green: Green", Run.screen());
 		Run.keys("press Joystick1Button1", "wait 0.5");
 		Assert.False(CustomInputManager.inputList[1].isSet);
 		Assert.True(CustomInputManager.inputList[0].isSet);

@@ -24,6 +24,21 @@ public class PhysicsTests {
 	}
 
 	[Fact]
+	public void twoHeldKeysMoveDiagonallyAndSlideAlongAWallWhileAPadStickMovesItsPorcupine () {
+		Run.level("ForestArena01", GameMode.Arena, PorcupineType.Yellow, PorcupineType.Red);
+		Player yellow = Run.player(0), red = Run.player(1);
+		CustomInputManager.inputList[1].isSet = true;
+		CustomInputManager.inputList[1].padIndex = 2;
+		Run.keys("hold DownArrow+RightArrow 0.3");
+		Assert.InRange(yellow.transform.position.x, -8.1f, -7.7f);
+		Assert.InRange(yellow.transform.position.z, 3.7f, 4.1f);
+		Run.keys("hold LeftArrow 1", "hold DownArrow+LeftArrow 0.3");
+		Assert.InRange(yellow.transform.position.z, 0.7f, 1.1f);
+		Run.keys("axis Joy2X -1", "wait 0.3", "axis Joy2X 0");
+		Assert.True(red.transform.position.x < 9.5f);
+	}
+
+	[Fact]
 	public void aThrownSpikeKillsARivalWhoseSkullOnlyTheKillerPicksUp () {
 		Run.level("CavernArena01", GameMode.Arena, PorcupineType.Yellow, PorcupineType.Red, PorcupineType.Blue);
 		Player yellow = Run.player(0), red = Run.player(1), blue = Run.player(2);
