@@ -860,9 +860,9 @@ public class GameModesSelector : MonoBehaviour
         if (index < 0) { index = 0; }
         selectedMode = GameMode.None;
         isOptionsActive = false;
-        selectedGameMode.text = "Survival";
-        selectedGameModeShadow.text = "Survival";
-        playerNum.text = "singleplayer";
+        selectedGameMode.text = index == 1 ? "Arena" : index == 2 ? "Last Man Standing" : "Survival";
+        selectedGameModeShadow.text = selectedGameMode.text;
+        playerNum.text = index == 0 ? "singleplayer" : "2-4 players";
         
         selectedIndex = index;
         TweenScale tweenScale = leftArrow.GetComponent<TweenScale>();

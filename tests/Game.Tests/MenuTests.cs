@@ -40,6 +40,14 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void backFromTheArenaLobbyTheModeScreenNamesArena () {
+		Run.menu();
+		Run.keys("press J", "wait 1", "press RightArrow", "wait 0.3", "press J", "wait 0.5", "press J", "wait 1", "press K", "wait 1");
+		Assert.Contains("label SelectedGameMode: Arena", Run.screen());
+		Assert.Contains("label PlayerNum: 2-4 players", Run.screen());
+	}
+
+	[Fact]
 	public void theDemoRefusesLongerArenaMatches () {
 		Run.menu();
 		Run.keys("press J", "wait 1", "press RightArrow", "wait 0.3", "press J", "wait 0.5", "press RightArrow", "wait 0.3", "press J", "wait 1");
