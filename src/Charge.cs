@@ -242,6 +242,12 @@ public class Charge : Enemy {
 		}
 	}
 
+	public override void kill(Vector3 weaponDirection) {
+		base.kill(weaponDirection);
+
+		stunTimer = 0.0f;
+	}
+
 	protected override void finishActivate() {
 		base.finishActivate();
 
