@@ -110,7 +110,7 @@ public class SurvivalTests {
 	}
 
 	[Fact]
-	public void aChargeWindsUpUnhurtRushesIntoAWallAndDiesToASpikeWhileStunned () {
+	public void aChargeWindsUpUnhurtRushesIntoAWallDiesToASpikeWhileStunnedAndComesBackWhole () {
 		Charge charge = lone<Charge>();
 		Run.keys("wait 1.7");
 		Assert.True(charge.isCharging);
@@ -125,5 +125,13 @@ public class SurvivalTests {
 		Run.keys("hold LeftArrow 0.3", "hold UpArrow 0.3", "press DownArrow", "press J", "wait 0.7");
 		Assert.Equal(Enemy.EnemyAction.DeadPush, charge.currentAction);
 		Assert.Contains("alive, kills 1", Run.screen());
+		Run.keys("wait 0.6");
+		Assert.False(charge.gameObject.activeSelf);
+		Assert.Single(Skull.skulls);
+		charge.activate(EnemyManager.Instance.enemySpawnPoints[0].position); // as the pool does, within the stun
+		Run.keys("wait 1.7");
+		Assert.True(charge.modelTransform.gameObject.activeSelf && charge.isCharging);
+		Run.keys("wait 1.5"); // it runs the player down
+		Assert.Contains("dead, kills 1", Run.screen());
 	}
 }
