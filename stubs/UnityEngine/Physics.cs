@@ -136,7 +136,7 @@ namespace UnityEngine {
 					} else if (p > -skin) {
 						long k = key(a, b);
 						nowPairs[k] = new Collider[] { a, b };
-						nowContacts[k] = new Collision { collider = b, contacts = new ContactPoint[] { new ContactPoint { normal = n, point = a.worldCenter - n * extent(a, n), thisCollider = a, otherCollider = b } } };
+						nowContacts[k] = new Collision { collider = b, contacts = new ContactPoint[] { new ContactPoint { normal = n, point = b is SphereCollider ? b.worldCenter + n * extent(b, n) : a.worldCenter - n * extent(a, n), thisCollider = a, otherCollider = b } } };
 					}
 				}
 			}

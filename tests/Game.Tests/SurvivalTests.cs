@@ -134,4 +134,13 @@ public class SurvivalTests {
 		Run.keys("wait 1.5"); // it runs the player down
 		Assert.Contains("dead, kills 1", Run.screen());
 	}
+
+	[Fact]
+	public void aChargeRushingIntoAWallOffItsCentreIsStunnedWhereItHits () {
+		Charge charge = lone<Charge>();
+		Run.keys("hold RightArrow 0.15", "wait 1.6", "hold LeftArrow 0.3", "wait 1.8"); // wound up at x = 1.5, then out of the way
+		Assert.Equal(Enemy.EnemyAction.DoNothing, charge.currentAction);
+		Assert.InRange(charge.transform.position.x, 2f, 4f);
+		Assert.True(charge.transform.position.z < -8f);
+	}
 }
