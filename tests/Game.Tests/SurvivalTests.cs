@@ -110,7 +110,7 @@ public class SurvivalTests {
 	}
 
 	[Fact]
-	public void aChargeWindsUpUnhurtRushesIntoAWallAndDiesToASpikeWhileStunned () {
+	public void aChargeWindsUpUnhurtRushesIntoAWallDiesToASpikeWhileStunnedAndComesBackWhole () {
 		Charge charge = lone<Charge>();
 		Run.keys("wait 1.7");
 		Assert.True(charge.isCharging);
@@ -125,5 +125,22 @@ public class SurvivalTests {
 		Run.keys("hold LeftArrow 0.3", "hold UpArrow 0.3", "press DownArrow", "press J", "wait 0.7");
 		Assert.Equal(Enemy.EnemyAction.DeadPush, charge.currentAction);
 		Assert.Contains("alive, kills 1", Run.screen());
+		Run.keys("wait 0.6");
+		Assert.False(charge.gameObject.activeSelf);
+		Assert.Single(Skull.skulls);
+		charge.activate(EnemyManager.Instance.enemySpawnPoints[0].position); // as the pool does, within the stun
+		Run.keys("wait 1.7");
+		Assert.True(charge.modelTransform.gameObject.activeSelf && charge.isCharging);
+		Run.keys("wait 1.5"); // it runs the player down
+		Assert.Contains("dead, kills 1", Run.screen());
+	}
+
+	[Fact]
+	public void aChargeRushingIntoAWallOffItsCentreIsStunnedWhereItHits () {
+		Charge charge = lone<Charge>();
+		Run.keys("hold RightArrow 0.15", "wait 1.6", "hold LeftArrow 0.3", "wait 1.8"); // wound up at x = 1.5, then out of the way
+		Assert.Equal(Enemy.EnemyAction.DoNothing, charge.currentAction);
+		Assert.InRange(charge.transform.position.x, 2f, 4f);
+		Assert.True(charge.transform.position.z < -8f);
 	}
 }
