@@ -66,9 +66,9 @@ public static class LevelScene {
 			rocks.rockPrefab = Art.child(prefabs, "Rock");
 			Art.fill(rocks.rockPrefab.AddComponent<Rock>());
 		}
-		if (theme == GameTheme.Forest) stones(prefabs);
+		if (theme == GameTheme.Forest) stones(prefabs, mode);
 		if (theme == GameTheme.Ice) {
-			GameObject block = box("IceBlock", "Ice", new Vector3(0, 0.5f, -2.5f), new Vector3(1.2f, 10, 1.2f), null);
+			GameObject block = box("IceBlock", "Ice", new Vector3(-3.2f, 0.5f, 0), new Vector3(1.2f, 10, 1.2f), null);
 			block.AddComponent<Rigidbody>().drag = 0.2f;
 			IceBlock ice = Art.fill(block.AddComponent<IceBlock>());
 			ice.startPosition = block.transform.position;
@@ -199,17 +199,21 @@ public static class LevelScene {
 	}
 
 	/// StoneGenerator with its stone prefab (Stone with its sprite, a shadow sprite, a tall collider tagged
-	/// Stone), placing stones left and right of the middle, clear of the spawn points.
-	static void stones (Transform prefabs) {
+	/// Stone), placing stones clear of the spawn points: in Survival left and right of the middle, where the player
+	/// starts and the enemies come in; else anywhere between them, so that the layout's obstacles and the bodies a
+	/// round leaves behind never take all the room.
+	static void stones (Transform prefabs, GameMode mode) {
 		StoneGenerator generator = new GameObject("StoneGenerator").AddComponent<StoneGenerator>();
 		GameObject stone = box("Stone", "Stone", Vector3.zero, new Vector3(1.6f, 10, 1.6f), prefabs);
 		stone.AddComponent<tk2dSprite>();
 		Art.child(stone.transform, "Shadow").AddComponent<tk2dSprite>();
 		stone.AddComponent<Stone>();
 		generator.stonePrefab = stone;
-		generator.stoneAreas = new StoneGenerator.SpannableArea[] {
+		generator.stoneAreas = mode == GameMode.Singleplayer ? new StoneGenerator.SpannableArea[] {
 			new StoneGenerator.SpannableArea { spawnnableArea = new Rect(-8, -7, 4, 14), numberOfStones = 2 },
 			new StoneGenerator.SpannableArea { spawnnableArea = new Rect(4, -7, 4, 14), numberOfStones = 2 }
+		} : new StoneGenerator.SpannableArea[] {
+			new StoneGenerator.SpannableArea { spawnnableArea = new Rect(-8, -7, 16, 14), numberOfStones = 4 }
 		};
 	}
 

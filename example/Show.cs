@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
 
 /// What the screen would show: the scene, the active dialog, the texts of active labels and, in a level,
-/// each player, the enemies alive and the time left.
+/// each player, the enemies alive, the time left and the end screen's players.
 public static class Show {
 	public static string screen () {
 		StringBuilder s = new StringBuilder();
@@ -23,8 +24,20 @@ public static class Show {
 			if (EnemyManager.Instance != null) s.AppendLine("enemies alive: " + enemies);
 			GameManager game = Object.FindObjectOfType<GameManager>();
 			if (game != null && UIManager.mode == GameMode.Arena) s.AppendLine(string.Format(CultureInfo.InvariantCulture, "time left: {0:F0} s", game.timeLeft));
+			PlayersScore results = Object.FindObjectOfType<PlayersScore>();
+			if (results != null) s.AppendLine("results: " + colours(results.firstPlace.avatar) + ", " + colours(results.players));
+			PlayersDraw draw = Object.FindObjectOfType<PlayersDraw>();
+			if (draw != null) s.AppendLine("draw: " + colours(draw.players));
 		}
 		return s.ToString();
+	}
+
+	/// The colours the end screen's sprites were set to (CharYellow, Winner_Orange, Loser_Red), in its order.
+	static string colours (params UISprite[] sprites) {
+		List<string> names = new List<string>();
+		foreach (UISprite sprite in sprites)
+			if (sprite.gameObject.activeSelf && !string.IsNullOrEmpty(sprite.spriteName)) names.Add(sprite.spriteName.Replace("Loser_", "").Replace("Winner_", "").Replace("Char", ""));
+		return string.Join(", ", names);
 	}
 
 	static string activeDialog () {

@@ -99,7 +99,7 @@ public class PhysicsTests {
 	public void aPlayerOnIceSlidesUntilItLeavesTheIce () {
 		Run.level("IceArena01", GameMode.Arena, PorcupineType.Yellow);
 		Player yellow = Run.player(0);
-		place(yellow, -6, 0);
+		place(yellow, -6, 2);
 		Run.keys("hold RightArrow 0.4");
 		Assert.True(yellow.isOnIce);
 		float x = yellow.transform.position.x;

@@ -64,10 +64,10 @@ public class PropsTests {
 	public void aSpikePushesTheIceBlockWhichBouncesOffTheWall () {
 		Run.level("IceArena01", GameMode.Arena, PorcupineType.Yellow);
 		IceBlock block = Object.FindObjectOfType<IceBlock>();
-		placed(0, 5);
+		placed(-3.2f, 6);
 		Run.keys("wait 1.5", "press DownArrow", "press J", "wait 0.3");
 		Assert.True(block.rigidbody.velocity.z < -9);
-		Run.keys("wait 0.7");
+		Run.keys("wait 1");
 		Assert.True(block.rigidbody.velocity.z > 7);
 		Assert.InRange(block.transform.position.z, -8.2f, -4f);
 	}
