@@ -3,7 +3,6 @@
 namespace UnityEngine {
 	public static class Application {
 		public static int targetFrameRate;
-		public static string loadedLevelName { get { return Host.sceneName; } }
 		public static void LoadLevel (string name) { Host.pendingLevel = name; }
 		public static void OpenURL (string url) { Host.openedUrls.Add(url); Host.print("OpenURL: " + url); }
 		public static void Quit () { Host.quitRequested = true; Host.print("Quit"); }

@@ -34,7 +34,6 @@ namespace UnityEngine {
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Host.startCoroutine(this, routine); }
-		public void StopAllCoroutines () { Host.stopCoroutines(this); }
 		public void Invoke (string methodName, float time) { Host.invoke(this, methodName, time); }
 	}
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public static class Physics {
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 		const float skin = 0.02f;
 
 		static Dictionary<long, Collision> contacts = new Dictionary<long, Collision>();
