@@ -110,8 +110,8 @@ public class Charge : Enemy {
 	protected override void FixedUpdate() {
 		base.FixedUpdate();
 
-		if(currentAction == EnemyAction.Move || currentAction == EnemyAction.Pathfinding
-			|| currentAction == EnemyAction.KeepFollowing) {
+		if((currentAction == EnemyAction.Move || currentAction == EnemyAction.Pathfinding
+			|| currentAction == EnemyAction.KeepFollowing) && target != null) {
 			if(isCharging == false) {
 				// The pull is clamped to length 2 and added to the old heading so turns are
 				// gradual, e.g. heading (1,0,0) with the target 10 units along +Z gives (1,0,2),

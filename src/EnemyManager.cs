@@ -402,9 +402,9 @@ public class EnemyManager : MonoBehaviour {
 			//     SPAWN CHARGE PORCUPINE (20%)      //
 			//=======================================//
 			if((Enemy.chargeCooldown <= 0) && 
+				(Enemy.totalChargeAlive < maxNumberCharges) &&
 				(Enemy.totalChargeAlive < chargePool.Length) && 
 				!spawned) {
-				// Charge has no live limit of its own besides the pool size.
 				rnd = UnityEngine.Random.Range(0,100);
 				
 				
@@ -517,6 +517,7 @@ public class EnemyManager : MonoBehaviour {
 	/// </summary>
 	public void endGame(Player player) {
 		isGameOver = true;
+		CancelInvoke("generateEnemy");
 	
 		for(int i = 0; i < minionPool.Length; i++) {
 			minionPool[i].keepFollowing(player);

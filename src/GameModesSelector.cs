@@ -779,7 +779,7 @@ public class GameModesSelector : MonoBehaviour
 						} else {
                             TweenPosition tweenPosition = TweenPosition.Begin(platesGameModes[selectedIndex].gameObject, 0.2f, new Vector3(32f, -140f, 0));
                             tweenPosition = TweenPosition.Begin(lastManOptionsSprite.gameObject, 0.2f, new Vector3(1.1f, 90f, 0));
-                            tweenPosition.from = new Vector3(1.4f, -108f, 0);
+                            tweenPosition.from = new Vector3(1f, -215f, 0);
                             t = TweenScale.Begin(lastManOptionsSprite.gameObject, 0.2f, new Vector3(1f, 0f, 1f));
                             t.from = new Vector3(1f, 1f, 1f);
 						}

@@ -57,7 +57,7 @@ public class ItemManager : MonoBehaviour {
 
         // A single timer drives spawning and is rearmed in createItem, so the next item is
         // scheduled only after the previous one spawns.
-        timerNextItem = 3f;
+        timerNextItem = availableItens.size > 0 ? 3f : 0;
     }
 
     // Update is called once per frame

@@ -813,7 +813,7 @@ public class MenuManager : MonoBehaviour {
 		
 		Hashtable o = new Hashtable();
 		o.Add("store", (int)UIManager.currentStore);
-		o.Add("version", string.Format("{0:0.00}", UIManager.version));
+		o.Add("version", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", UIManager.version));
 		o.Add("build", UIManager.buildVersion);
 
 		string jsonObj = Procurios.Public.JSON.JsonEncode(o);
@@ -850,7 +850,7 @@ public class MenuManager : MonoBehaviour {
 
 					Debug.Log("isUpdateAvailable " + isUpdateAvailable);
 					
-					updateVersion = float.Parse(result["version"].ToString());
+					updateVersion = System.Convert.ToSingle(result["version"], System.Globalization.CultureInfo.InvariantCulture);
 					updateBuild = int.Parse(result["build"].ToString());
 					
 					Debug.Log("VERSION - " + updateVersion);

@@ -846,6 +846,7 @@ public class Player : MonoBehaviour
 		stunCount = 0;
 		stunned.SetActive (false);
 		slowTimer = 0;
+		endSlowPlayer();
 		reverseInputTimer = 0;
 		blockShootTimer = 0;
 		

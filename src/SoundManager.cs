@@ -146,7 +146,7 @@ public class SoundManager : MonoBehaviour {
 		if (sources.Length > 0) {
 			int range = 100/sources.Length;
 			int control = 100/range;
-			int value = Random.Range (0, 100);
+			int value = Random.Range (0, range * control);
 			for(int i = 0; i < control; i++){
 				if(value < range + (i * range)){
 					sources[i].Play();

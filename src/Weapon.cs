@@ -263,7 +263,7 @@ public class Weapon : MonoBehaviour
 												
 												if (weaponKills == 2)
 												{
-													SoundManager.Instance.playPlayerKillerAscending(3);
+													SoundManager.Instance.playPlayerKillerAscending((int)weaponKills);
 													total2xCombo += 1;
 													comboParticleSystem.Play();
 													BackgroundWolverines.Instance.shakeCombo();

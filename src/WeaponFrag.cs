@@ -60,8 +60,6 @@ public class WeaponFrag : MonoBehaviour {
 
 					if( hit.collider.CompareTag("Enemy") ){
 
-						weapon.player.kills++;
-
 						killEnemy(hit);
 
 					}else if( hit.collider.CompareTag("Player") ){
@@ -136,7 +134,7 @@ public class WeaponFrag : MonoBehaviour {
 
 					}else if( hit.collider.CompareTag("Wood") ){
 
-						Player.totalSelfKills ++;
+						Weapon.totalWoodHits ++;
 
 						velocity = 0;
 						SoundManager.Instance.playSpikeWood();
@@ -366,6 +364,8 @@ public class WeaponFrag : MonoBehaviour {
     	}
 
     	if( canKill ){
+
+    		weapon.player.kills++;
 
     		if( UIManager.mode == GameMode.Singleplayer ){
     		

@@ -35,6 +35,7 @@ namespace UnityEngine {
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Host.startCoroutine(this, routine); }
 		public void Invoke (string methodName, float time) { Host.invoke(this, methodName, time); }
+		public void CancelInvoke (string methodName) { Host.cancelInvoke(this, methodName); }
 	}
 
 	public class YieldInstruction { }

@@ -259,6 +259,10 @@ namespace UnityEngine {
 			invokes.Add(new KeyValuePair<MonoBehaviour, string>(owner, name));
 			invokeTimes.Add(Time.time + delay);
 		}
+		internal static void cancelInvoke (MonoBehaviour owner, string name) {
+			for (int i = invokes.Count - 1; i >= 0; i--)
+				if (invokes[i].Key == owner && invokes[i].Value == name) { invokes.RemoveAt(i); invokeTimes.RemoveAt(i); }
+		}
 		static void runInvokes () {
 			for (int i = 0; i < invokes.Count; i++) {
 				if (invokeTimes[i] > Time.time) continue;

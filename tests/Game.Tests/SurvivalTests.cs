@@ -136,6 +136,16 @@ public class SurvivalTests {
 	}
 
 	[Fact]
+	public void aChargeSentOutWhileNoPlayerCanBeHuntedWaitsAndThenHunts () {
+		Charge charge = lone<Charge>(true);
+		Run.keys("wait 2");
+		Assert.DoesNotContain(Host.logs, line => line.Contains("NullReferenceException"));
+		Run.player(0).isProtected = false;
+		Run.keys("wait 1.7");
+		Assert.True(charge.isCharging);
+	}
+
+	[Fact]
 	public void aChargeRushingIntoAWallOffItsCentreIsStunnedWhereItHits () {
 		Charge charge = lone<Charge>();
 		Run.keys("hold RightArrow 0.15", "wait 1.6", "hold LeftArrow 0.3", "wait 1.8"); // wound up at x = 1.5, then out of the way

@@ -67,6 +67,24 @@ public class WebTests {
 	}
 
 	[Fact]
+	public void underACommaDecimalLocaleTheVersionsStillReadAsDotted () {
+		System.Globalization.CultureInfo before = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo.CurrentCulture = comma;
+		try {
+			using (Server server = new Server("--version", "0.95", "--build", "700")) {
+				Run.menu();
+				Assert.Contains("\"version\":\"0.90\"", server.waitFor("update check:"));
+				Assert.Contains("dialog: update", Run.screen());
+			}
+		} finally {
+			System.Globalization.CultureInfo.CurrentCulture = before;
+		}
+	}
+
+	[Fact]
 	public void aFullReleaseShowsTheReleaseDialogAndNotNowOpensNothing () {
 		using (Server server = new Server("--version", "1.0", "--build", "1")) {
 			Run.menu();
