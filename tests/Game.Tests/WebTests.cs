@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -68,11 +69,11 @@ public class WebTests {
 
 	[Fact]
 	public void underACommaDecimalLocaleTheVersionsStillReadAsDotted () {
-		System.Globalization.CultureInfo before = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		comma.NumberFormat.NumberDecimalSeparator = ",";
 		comma.NumberFormat.NumberGroupSeparator = ".";
-		System.Globalization.CultureInfo.CurrentCulture = comma;
+		CultureInfo.CurrentCulture = comma;
 		try {
 			using (Server server = new Server("--version", "0.95", "--build", "700")) {
 				Run.menu();
@@ -80,7 +81,7 @@ public class WebTests {
 				Assert.Contains("dialog: update", Run.screen());
 			}
 		} finally {
-			System.Globalization.CultureInfo.CurrentCulture = before;
+			CultureInfo.CurrentCulture = before;
 		}
 	}
 
