@@ -69,7 +69,7 @@ public class GameModesSelector : MonoBehaviour
     public GameMode selectedMode = GameMode.None;
     //arena option
     private int arenaSelectedOption;
-    private float[] arenaGameTimeOptions = new float[]{3f * (float)60, 5f * (float)60, 7f * (float)60};
+    private float[] arenaGameTimeOptions = new float[]{3f * 60, 5f * 60, 7f * 60};
     private int arenaTimeIndex;
     private int arenaBotsIndex;
 
@@ -271,7 +271,7 @@ public class GameModesSelector : MonoBehaviour
                             selectedMode = (GameMode)selectedIndex;
 							UIManager.mode = selectedMode;
                             SoundManager.Instance.playMenuButtonA();
-							if ((int)selectedMode == (int)GameMode.Singleplayer) {
+							if (selectedMode == GameMode.Singleplayer) {
 								MenuManager.Instance.NavigateSinglePlayerSelection();
 							} else {
 								isOptionsActive = true;

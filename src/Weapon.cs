@@ -263,7 +263,7 @@ public class Weapon : MonoBehaviour
 												
 												if (weaponKills == 2)
 												{
-													SoundManager.Instance.playPlayerKillerAscending((int)weaponKills);
+													SoundManager.Instance.playPlayerKillerAscending(weaponKills);
 													total2xCombo += 1;
 													comboParticleSystem.Play();
 													BackgroundWolverines.Instance.shakeCombo();
@@ -279,7 +279,7 @@ public class Weapon : MonoBehaviour
 		                                                SpotlightManager.Instance.play(player);
 		                                               }
 													BackgroundWolverines.Instance.shakeCombo();
-													ComboGenerator.Instance.activate(targetPlayer.transform.position, (int)weaponKills);
+													ComboGenerator.Instance.activate(targetPlayer.transform.position, weaponKills);
 													
 													if (UIManager.mode == GameMode.Deathmatch)
 													{
@@ -561,7 +561,7 @@ public class Weapon : MonoBehaviour
 			}
 		}
 		
-		if (Vector3.Distance(transform.position - transform.forward * 0.6f, player.transform.position) < (player.isBot ? 2.2f : 1.8f)
+		if (Vector3.Distance(transform.position - transform.forward * shootOffset, player.transform.position) < (player.isBot ? 2.2f : 1.8f)
 				&& !shouldKillTarget && !player.isDead)
 		{
 			hideWeapon();
@@ -760,13 +760,13 @@ public class Weapon : MonoBehaviour
 				total3xCombo += 1;
 				comboParticleSystem.Play();
 				BackgroundWolverines.Instance.shakeCombo();
-				ComboGenerator.Instance.activate(enemy.transform.position, (int)weaponKills);
-				SoundManager.Instance.playPlayerKillerAscending((int)weaponKills);
+				ComboGenerator.Instance.activate(enemy.transform.position, weaponKills);
+				SoundManager.Instance.playPlayerKillerAscending(weaponKills);
 			}
 			else if (weaponKills == 2)
 			{
 				total2xCombo += 1;
-				ComboGenerator.Instance.activate(enemy.transform.position, (int)weaponKills);
+				ComboGenerator.Instance.activate(enemy.transform.position, weaponKills);
 				SoundManager.Instance.playPlayerKillerAscending(weaponKills);
 			}
 			
