@@ -27,7 +27,7 @@ public class ComboText : MonoBehaviour {
 				Vector3 newPosition = transform.localPosition;
 				newPosition.y += 30;
 				
-				TweenPosition comboPosition = TweenPosition.Begin(text.gameObject, 0.1f, newPosition);
+				TweenPosition.Begin(text.gameObject, 0.1f, newPosition);
 			}
 		}
 		else if (text.finalAlpha == 0f)

@@ -677,19 +677,13 @@ public class MenuManager : MonoBehaviour {
 			changelist = changelist.Length > 2 ? changelist.Substring(2) : string.Empty;
 			randomList = changelist;
 			
-			int themeindex = levelNumber / 3;
-			
-			selectedGameTheme = (GameTheme)themeindex;
-				
-			int layout = levelNumber % 3;
-			selectedLayoutIndex = layout;
+			selectedGameTheme = (GameTheme)(levelNumber / 3);
+			selectedLayoutIndex = levelNumber % 3;
 		}
 		
 		lastLevel = ((int)selectedGameTheme * 3) + selectedLayoutIndex;
 
-		int index2 = selectedLayoutIndex + 1;
-		
-		string levelNumber2 = index2.ToString().PadLeft(2, '0');
+		string layoutNumber = (selectedLayoutIndex + 1).ToString().PadLeft(2, '0');
 		
 		UIManager.theme = selectedGameTheme;
 		GameMode selectedGameMode = gameModesSelector.selectedMode;
@@ -698,25 +692,25 @@ public class MenuManager : MonoBehaviour {
 			if (selectedGameMode == GameMode.Singleplayer) {
 				sceneLoadName = "ForestSingleplayer";
 			} else if (selectedGameMode == GameMode.Arena) {
-				sceneLoadName = "ForestArena" + levelNumber2;
+				sceneLoadName = "ForestArena" + layoutNumber;
 			} else if (selectedGameMode == GameMode.Deathmatch) {
-				sceneLoadName = "ForestLastMan" + levelNumber2;
+				sceneLoadName = "ForestLastMan" + layoutNumber;
 			}
 		} else if (selectedGameTheme == GameTheme.Ice) {
 			if (selectedGameMode == GameMode.Singleplayer) {
 				sceneLoadName = "IceSingleplayer";
 			} else if (selectedGameMode == GameMode.Arena) {
-				sceneLoadName = "IceArena" + levelNumber2;
+				sceneLoadName = "IceArena" + layoutNumber;
 			} else if (selectedGameMode == GameMode.Deathmatch) {
-				sceneLoadName = "IceLastMan" + levelNumber2;
+				sceneLoadName = "IceLastMan" + layoutNumber;
 			}
 		} else if (selectedGameTheme == GameTheme.Cavern) {
 			if (selectedGameMode == GameMode.Singleplayer) {
 				sceneLoadName = "CavernSingleplayer";
 			} else if (selectedGameMode == GameMode.Arena) {
-				sceneLoadName = "CavernArena" + levelNumber2;
+				sceneLoadName = "CavernArena" + layoutNumber;
 			} else if (selectedGameMode == GameMode.Deathmatch) {
-				sceneLoadName = "CavernLastMan" + levelNumber2;
+				sceneLoadName = "CavernLastMan" + layoutNumber;
 			}
 		}
 		

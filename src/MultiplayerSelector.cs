@@ -67,7 +67,7 @@ public class MultiplayerSelector : MonoBehaviour
 					MenuManager.Instance.NavigateGameModes ();
 				}
 			} else {
-				inputTimer -= Time.deltaTime;;
+				inputTimer -= Time.deltaTime;
 			}
 		}
 	}

@@ -208,33 +208,27 @@ public class SingleplayerSelector : MonoBehaviour
             singleplayerBlockedSprites[1].gameObject.SetActive(UIManager.isDemo);
 		}
 
-		Object m;
-		m = Resources.Load("Materials/Yellow_Texture");
-		singleplayerMaterials[0] = (Material)m;
+		singleplayerMaterials[0] = (Material)Resources.Load("Materials/Yellow_Texture");
 		singleplayerMaterials[0].SetTexture("_MainTex", (Texture2D)Resources.Load("Textures/Yellow_Texture"));
 		singleplayerMaterials[0].SetColor("_Color", new Color(1, 1, 1, 1));
 		singleplayerShadows[0].color = new Color(1, 1, 1, 1);
 
-		m = Resources.Load("Materials/Red_Texture");
-		singleplayerMaterials[1] = (Material)m;
+		singleplayerMaterials[1] = (Material)Resources.Load("Materials/Red_Texture");
 		singleplayerMaterials[1].SetTexture("_MainTex", (Texture2D)Resources.Load("Textures/Red_Texture"));
 		singleplayerMaterials[1].SetColor("_Color", new Color(1, 1, 1, 0));
 		singleplayerShadows[1].color = new Color(1, 1, 1, 0);
 
-		m = Resources.Load("Materials/Green_Texture");
-		singleplayerMaterials[2] = (Material)m;
+		singleplayerMaterials[2] = (Material)Resources.Load("Materials/Green_Texture");
 		singleplayerMaterials[2].SetTexture("_MainTex", (Texture2D)Resources.Load("Textures/Green_Texture"));
 		singleplayerMaterials[2].SetColor("_Color", new Color(1, 1, 1, 0));
 		singleplayerShadows[2].color = new Color(1, 1, 1, 0);
 
-		m = Resources.Load("Materials/Blue_Texture");
-		singleplayerMaterials[3] = (Material)m;
+		singleplayerMaterials[3] = (Material)Resources.Load("Materials/Blue_Texture");
 		singleplayerMaterials[3].SetTexture("_MainTex", (Texture2D)Resources.Load("Textures/Blue_Texture"));
 		singleplayerMaterials[3].SetColor("_Color", new Color(1, 1, 1, 0));
 		singleplayerShadows[3].color = new Color(1, 1, 1, 0);
 
-		m = Resources.Load("Materials/Orange_Texture");
-		singleplayerMaterials[4] = (Material)m;
+		singleplayerMaterials[4] = (Material)Resources.Load("Materials/Orange_Texture");
 		if (UIManager.isDemo)
 		{
 			singleplayerMaterials[4].SetTexture("_MainTex", (Texture2D)Resources.Load("Textures/Orange_Texture_Black"));
@@ -246,8 +240,7 @@ public class SingleplayerSelector : MonoBehaviour
 		singleplayerMaterials[4].SetColor("_Color", new Color(1, 1, 1, 0));
 		singleplayerShadows[4].color = new Color(1, 1, 1, 0);
 
-		m = Resources.Load("Materials/Pink_Texture");
-		singleplayerMaterials[5] = (Material)m;
+		singleplayerMaterials[5] = (Material)Resources.Load("Materials/Pink_Texture");
 		if (UIManager.isDemo)
 		{
 			singleplayerMaterials[5].SetTexture("_MainTex", (Texture2D)Resources.Load("Textures/Pink_Texture_Black"));

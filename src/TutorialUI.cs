@@ -183,7 +183,7 @@ public class TutorialUI : MonoBehaviour {
 		tp.from = new Vector3(420,0,0);
 		tp.delay = 0.45f;
 		
-		TweenScale ts = TweenScale.Begin(skipButton, 0.3f, new Vector3(0.9f, 0.9f, 0.9f));
+		TweenScale.Begin(skipButton, 0.3f, new Vector3(0.9f, 0.9f, 0.9f));
 		
 		tp = TweenPosition.Begin(skipButton, animationTimer, new Vector3(0,-700,0));
 		tp.animationCurve = tutorialOutPanelCurve;
