@@ -91,8 +91,8 @@ public class ItemManager : MonoBehaviour {
             GameObject invertControlsGO = (GameObject)Instantiate(itemControlsPrefab, positionItem, Quaternion.Euler(90, 0, 0));
             invertControlsGO.transform.parent = transform;
         } else if (itemType == ItemTypes.Shoots) {
-            GameObject invertControlsGO = (GameObject)Instantiate(itemShootsPrefab, positionItem, Quaternion.Euler(90, 0, 0));
-            invertControlsGO.transform.parent = transform;
+            GameObject shootsGO = (GameObject)Instantiate(itemShootsPrefab, positionItem, Quaternion.Euler(90, 0, 0));
+            shootsGO.transform.parent = transform;
         }
 
         CameraShake.Instance.shake(Vector3.forward, 0.2f, 2);

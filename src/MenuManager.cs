@@ -159,11 +159,11 @@ public class MenuManager : MonoBehaviour {
 			menu.gameObject.SetActive(false);
 		}
 
-		for (int c = 0; c < torchParticles.Length; c++) {
+		for (int i = 0; i < torchParticles.Length; i++) {
 			if (menu.gameObject.activeInHierarchy) {
-				torchParticles[c].Play();
+				torchParticles[i].Play();
 			} else {
-				torchParticles[c].Stop();
+				torchParticles[i].Stop();
 			}
 		}
 
@@ -228,8 +228,8 @@ public class MenuManager : MonoBehaviour {
 			
 			UICamera.selectedObject = feedbackButtons[0];
 			
-			for (int h = 0; h < feedbackButtons.Length; h++) {
-				feedbackButtons[h].SendMessage("OnSelect", h == 0, SendMessageOptions.DontRequireReceiver);
+			for (int i = 0; i < feedbackButtons.Length; i++) {
+				feedbackButtons[i].SendMessage("OnSelect", i == 0, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
@@ -252,7 +252,7 @@ public class MenuManager : MonoBehaviour {
 				}
 				
 				updateLabel.text = "Checking for updates";
-				for (int d = 0; d < updateCount; d++) {
+				for (int i = 0; i < updateCount; i++) {
 					updateLabel.text += ".";
 				}
 			}
@@ -277,8 +277,8 @@ public class MenuManager : MonoBehaviour {
 					
 					UICamera.selectedObject = updateButtons[0];
 					
-					for (int e = 0; e < updateButtons.Length; e++) {
-						updateButtons[e].SendMessage("OnSelect", e == 0, SendMessageOptions.DontRequireReceiver);
+					for (int i = 0; i < updateButtons.Length; i++) {
+						updateButtons[i].SendMessage("OnSelect", i == 0, SendMessageOptions.DontRequireReceiver);
 					}
 				} else {
 					UIManager.updateTimer();
@@ -368,8 +368,8 @@ public class MenuManager : MonoBehaviour {
 						
 						UICamera.selectedObject = quitButtons[0];
 						
-						for (int f = 0; f < quitButtons.Length; f++) {
-							quitButtons[f].SendMessage("OnSelect", f == 0, SendMessageOptions.DontRequireReceiver);
+						for (int i = 0; i < quitButtons.Length; i++) {
+							quitButtons[i].SendMessage("OnSelect", i == 0, SendMessageOptions.DontRequireReceiver);
 						}
 					}
 				} else {
@@ -391,11 +391,11 @@ public class MenuManager : MonoBehaviour {
 					intro.SetActive(!intro.activeInHierarchy);
 					menu.gameObject.SetActive(!menu.gameObject.activeInHierarchy);
 					
-					for (int g = 0; g < torchParticles.Length; g++) {
+					for (int i = 0; i < torchParticles.Length; i++) {
 						if (menu.gameObject.activeInHierarchy) {
-							torchParticles[g].Play();
+							torchParticles[i].Play();
 						} else {
-							torchParticles[g].Stop();
+							torchParticles[i].Stop();
 						}
 					}
 				}

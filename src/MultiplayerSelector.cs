@@ -30,17 +30,17 @@ public class MultiplayerSelector : MonoBehaviour
 		if (gameObject.activeInHierarchy && deactivateTimer <= 0 && !MenuManager.Instance.lockInput) {
 			if (inputTimer <= 0) {
 				int numberOfPlayers = 0;
-				bool count = true;
+				bool allReady = true;
 				for (int i = 0; i < players.Length; i++) {
 					if (players [i].input.isSet () && players [i].type == PorcupineType.None) {
-						count = false;
+						allReady = false;
 					}
 					if (players [i].type != PorcupineType.None) {
 						numberOfPlayers++;
 					}
 				}
 				
-				start.SetActive (numberOfPlayers > 1 && count);
+				start.SetActive (numberOfPlayers > 1 && allReady);
 				
 				if (start.activeInHierarchy) {
 					bool acceptDown = false;
@@ -51,7 +51,7 @@ public class MultiplayerSelector : MonoBehaviour
 						}
 					}
 					
-					if (acceptDown && count) {
+					if (acceptDown && allReady) {
 						inputTimer = inputDelay;
 						
 						UIManager.playerOneType = players [0].type;

@@ -349,36 +349,36 @@ public class PlayerSelector : MonoBehaviour {
 						}
 						else
 						{
-							bool keyBoardCount = true;
+							bool isKeyboardFree = true;
 							
 							for (int i = 0; i < CustomInputManager.inputList.Length; i++)
 							{
 								if (CustomInputManager.inputList[i].isSet && CustomInputManager.inputList[i].isKeyboard)
 								{
-									keyBoardCount = false;
+									isKeyboardFree = false;
 									break;
 								}
 							}
 							
-							pressA.SetActive(!keyBoardCount);
-							pressAJ.SetActive(keyBoardCount);
+							pressA.SetActive(!isKeyboardFree);
+							pressAJ.SetActive(isKeyboardFree);
 						}
 					}
 					else
 					{
-						bool keyBoardCount = true;
+						bool isKeyboardFree = true;
 						
 						for (int i = 0; i < CustomInputManager.inputList.Length; i++)
 						{
 							if (CustomInputManager.inputList[i].isSet && CustomInputManager.inputList[i].isKeyboard)
 							{
-								keyBoardCount = false;
+								isKeyboardFree = false;
 								break;
 							}
 						}
 						
-						pressA.SetActive(!keyBoardCount);
-						pressAJ.SetActive(keyBoardCount);
+						pressA.SetActive(!isKeyboardFree);
+						pressAJ.SetActive(isKeyboardFree);
 					}
 					
 				}
@@ -437,13 +437,13 @@ public class PlayerSelector : MonoBehaviour {
 					}
 					else
 					{
-						bool keyBoardCount = true;
+						bool isKeyboardFree = true;
 						
 						for (int i = 0; i < CustomInputManager.inputList.Length; i++)
 						{
 							if (CustomInputManager.inputList[i].isSet && CustomInputManager.inputList[i].isKeyboard)
 							{
-								keyBoardCount = false;
+								isKeyboardFree = false;
 								break;
 							}
 						}
@@ -451,27 +451,27 @@ public class PlayerSelector : MonoBehaviour {
 						porcupineContainer.SetActive(false);
 						bot.SetActive(true);
 
-						pressA.SetActive(!keyBoardCount);
-						pressAJ.SetActive(keyBoardCount);
+						pressA.SetActive(!isKeyboardFree);
+						pressAJ.SetActive(isKeyboardFree);
 					}
 				}
 				else
 				{
-					bool keyBoardCount = true;
+					bool isKeyboardFree = true;
 					
 					for (int i = 0; i < CustomInputManager.inputList.Length; i++)
 					{
 						if (CustomInputManager.inputList[i].isSet && CustomInputManager.inputList[i].isKeyboard)
 						{
-							keyBoardCount = false;
+							isKeyboardFree = false;
 							break;
 						}
 					}
 					
 					porcupineContainer.SetActive(false);
 					bot.SetActive(true);
-					pressA.SetActive(!keyBoardCount);
-					pressAJ.SetActive(keyBoardCount);
+					pressA.SetActive(!isKeyboardFree);
+					pressAJ.SetActive(isKeyboardFree);
 				}
 				
 			}
@@ -607,19 +607,19 @@ public class PlayerSelector : MonoBehaviour {
 		}
 		else
 		{
-			bool keyBoardCount = true;
+			bool isKeyboardFree = true;
 			
 			for (int i = 0; i < CustomInputManager.inputList.Length; i++)
 			{
 				if (CustomInputManager.inputList[i].isSet && CustomInputManager.inputList[i].isKeyboard)
 				{
-					keyBoardCount = false;
+					isKeyboardFree = false;
 					break;
 				}
 			}
 			
-			pressA.SetActive(!keyBoardCount);
-			pressAJ.SetActive(keyBoardCount);
+			pressA.SetActive(!isKeyboardFree);
+			pressAJ.SetActive(isKeyboardFree);
 			
 			selectA.SetActive(false);
 			selectJ.SetActive(false);
@@ -635,20 +635,20 @@ public class PlayerSelector : MonoBehaviour {
 			bot.SetActive(true);
 			type = PorcupineType.RandomBot;
 
-			bool keyBoardCount = true;
+			bool isKeyboardFree = true;
 			
 			for (int i = 0; i < CustomInputManager.inputList.Length; i++)
 			{
 				if (CustomInputManager.inputList[i].isSet && CustomInputManager.inputList[i].isKeyboard)
 				{
-					keyBoardCount = false;
+					isKeyboardFree = false;
 					break;
 				}
 			}
 			
 			
-			pressA.SetActive(!keyBoardCount);
-			pressAJ.SetActive(keyBoardCount);
+			pressA.SetActive(!isKeyboardFree);
+			pressAJ.SetActive(isKeyboardFree);
 			
 			selectA.SetActive(false);
 			selectJ.SetActive(false);

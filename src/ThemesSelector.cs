@@ -90,7 +90,7 @@ public class ThemesSelector : MonoBehaviour
 		if (gameObject.activeInHierarchy && deactivateTimer <= 0 && !MenuManager.Instance.lockInput)
 		{
 			float deltaTime = Time.deltaTime;
-			Vector3 directionSum = Vector3.zero;
+			Vector3 direction = Vector3.zero;
 			bool isAccept = false;
 			bool isCancel = false;
 			for (int i = 0; i < players.Length; i++)
@@ -99,7 +99,7 @@ public class ThemesSelector : MonoBehaviour
 				{
 					if (players[i].getDirection() != Vector3.zero)
 					{
-						directionSum = players[i].getDirection();
+						direction = players[i].getDirection();
 					}
 					if (players[i].isAcceptDown())
 					{
@@ -113,13 +113,13 @@ public class ThemesSelector : MonoBehaviour
 			}
 			if (inputTimer <= 0)
 			{
-				if (directionSum.x != 0)
+				if (direction.x != 0)
 				{
 					inputTimer = inputDelay;
 
 					int lastSelectedThemeIndex = selectedThemeIndex;
 
-					if (directionSum.x > 0)
+					if (direction.x > 0)
 					{
 						selectedThemeIndex++;
 						if (selectedThemeIndex > containersThemes.Length - 1)
@@ -223,7 +223,7 @@ public class ThemesSelector : MonoBehaviour
 
 						TweenScale ts = null;
 						TweenPosition tp = null;
-						if (directionSum.x > 0)
+						if (direction.x > 0)
 						{
 							if (rightArrowTheme.gameObject.activeInHierarchy)
 							{
@@ -266,7 +266,7 @@ public class ThemesSelector : MonoBehaviour
 					}
 				}
 
-				if (directionSum.z != 0 && !isSinglePlayer)
+				if (direction.z != 0 && !isSinglePlayer)
 				{
 					inputTimer = inputDelay;
 
@@ -296,7 +296,7 @@ public class ThemesSelector : MonoBehaviour
 
 					int lastSelectedLayoutIndex = selectedLayoutIndex;
 
-					if (directionSum.z > 0)
+					if (direction.z > 0)
 					{
 						selectedLayoutIndex--;
 						if (selectedLayoutIndex < 0)
