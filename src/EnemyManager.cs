@@ -46,7 +46,7 @@ public class EnemyManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Each spawn tick rolls 0 to 99 and gets a second enemy only when the roll is above this
+	/// Each spawn tick rolls 0 to 99 and gets a second enemy when the roll is above this
 	/// value. At 100 the roll can never pass, so doubles come from moreEnemiesSkipped alone.
 	/// </summary>
 	[HideInInspector]
@@ -216,9 +216,9 @@ public class EnemyManager : MonoBehaviour {
 	        }
 	        if(enemyTimer <= 0) {
 	        	int numberOfSpawns = 1;
-	        	// moreEnemiesSkipped starts at 0 and probabilityMoreEnemies is 100. Ticks one to
-	        	// three raise the count to 3, then the fourth tick spawns two and resets it, so
-	        	// one tick in four doubles up.
+	        	// moreEnemiesSkipped starts at 0 and probabilityMoreEnemies at 100. While it is 100,
+	        	// ticks one to three raise the count to 3, then the fourth tick spawns two and resets
+	        	// it, so one tick in four doubles up.
 	        	int probability = UnityEngine.Random.Range(0,100);
 	        	//extra, if the wait is too big and happened many times in a row, spawn 2 enemies at once
 	        	

@@ -99,7 +99,7 @@ public class FadeManager : MonoBehaviour {
 		    // Fades in only if the screen is still fully black, meaning no other fade started
 		    // during the wait.
 		    if(fadeTimer <= 0 && Instance != null && Instance.isFadeOut) {
-	        	Instance.fadeIn(1.0f);//extra speed for level load
+	        	Instance.fadeIn(1.0f);
 	        }
 	    }
 	}

@@ -1,9 +1,9 @@
 /*
  * Spawns one-shot effect prefabs at given positions. Most effects pick the Forest, Ice or Cavern
  * variant from UIManager.theme, and the per-type effects index arrays by PorcupineType. Every
- * spawned object is parented under this manager, so clear can remove them all at once. An empty
- * prefab slot, or a theme none of the switches list, means nothing is spawned. Callers reach the
- * manager through the static Instance that Awake sets.
+ * spawned object is parented under this manager, so clear can remove them all at once. In the
+ * themed effects, an empty prefab slot, or a theme none of the switches list, means nothing is
+ * spawned. Callers reach the manager through the static Instance that Awake sets.
  */
 using UnityEngine;
 

@@ -136,8 +136,8 @@ public class ThemesSelector : MonoBehaviour
 						}
 					}
 
-					leftArrowTheme.alpha = (selectedThemeIndex > 0)? 0.784f: 0.15690f;
-					rightArrowTheme.alpha = (selectedThemeIndex < containersThemes.Length - 1) ? 0.784f : 0.15690f;
+					leftArrowTheme.alpha = (selectedThemeIndex > 0)? 0.784f: 0.1569f;
+					rightArrowTheme.alpha = (selectedThemeIndex < containersThemes.Length - 1) ? 0.784f : 0.1569f;
 
 					if (lastSelectedThemeIndex != selectedThemeIndex)
 					{
