@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// Issue 8: the level flow (GameManager) by mode, from the menu's keys to the end and back to the theme picker,
+/// The level flow (GameManager) by mode, from the menu's keys to the end and back to the theme picker,
 /// and the jobs the levels run: the tutorial, the arena HUD and results, items and bots.
 public class MatchTests {
 	static GameManager game () { return Object.FindObjectOfType<GameManager>(); }
