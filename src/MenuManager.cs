@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 [RequireComponent (typeof(CustomInputManager))]
 public class MenuManager : MonoBehaviour {
@@ -807,7 +808,7 @@ public class MenuManager : MonoBehaviour {
 		
 		Hashtable o = new Hashtable();
 		o.Add("store", (int)UIManager.currentStore);
-		o.Add("version", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", UIManager.version));
+		o.Add("version", string.Format(CultureInfo.InvariantCulture, "{0:0.00}", UIManager.version));
 		o.Add("build", UIManager.buildVersion);
 
 		string jsonObj = Procurios.Public.JSON.JsonEncode(o);
@@ -844,7 +845,7 @@ public class MenuManager : MonoBehaviour {
 
 					Debug.Log("isUpdateAvailable " + isUpdateAvailable);
 					
-					updateVersion = System.Convert.ToSingle(result["version"], System.Globalization.CultureInfo.InvariantCulture);
+					updateVersion = System.Convert.ToSingle(result["version"], CultureInfo.InvariantCulture);
 					updateBuild = int.Parse(result["build"].ToString());
 					
 					Debug.Log("VERSION - " + updateVersion);
